@@ -1,0 +1,10 @@
+namespace Evsarix
+{
+	public class EvsarixConstant
+	{
+		public const string AndroidObjectManagerClassName = "evsarix.unity.androidbridge.core.ObjectManager";
+		public EvsarixConstant ()
+		{
+		}
+	}
+}

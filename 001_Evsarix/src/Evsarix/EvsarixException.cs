@@ -1,0 +1,11 @@
+using System;
+
+namespace Evsarix
+{
+	public class EvsarixException : Exception
+	{
+		public EvsarixException(string str): base(str){
+
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using EvsarixUnity;
+
+
+namespace Evsarix.VirtualStore
+{
+	public enum ProductType {
+		Consumable,
+		NonConsumable,
+		Subscription,
+	}
+}

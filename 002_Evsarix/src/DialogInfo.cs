@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DialogInfo : MonoBehaviour {
+
+	public UIButtonTween uib_Hide;
+	public UIButtonTween uib_Display;
+}

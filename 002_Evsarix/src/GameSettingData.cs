@@ -1,0 +1,6 @@
+public class GameSettingData {
+	public float bgmVolume;
+	public bool isBGMOn;
+	public float sfxVolume;
+	public bool isSFXOn;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TweenPlayer {
+	public UITweener tween;
+	public bool reverse;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UpdateBtn : MonoBehaviour
+{
+	void OnClick ()
+    {
+        InitController.GetInstance().OnGoToAppStore();
+	}
+
+
+}
