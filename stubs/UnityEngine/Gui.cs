@@ -1,0 +1,100 @@
+// Stands in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin) and Gizmos: they draw nothing;
+// a button reports a click only when the host asked for one with GUI.ClickLabel.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class GUIStyle
+	{
+		public TextAnchor alignment;
+		public float fixedHeight;
+		public float fixedWidth;
+		public int fontSize;
+		public bool wordWrap;
+
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) {
+			alignment = other.alignment;
+			fixedHeight = other.fixedHeight;
+			fixedWidth = other.fixedWidth;
+			fontSize = other.fontSize;
+			wordWrap = other.wordWrap;
+		}
+	}
+
+	public class GUISkin
+	{
+		public GUIStyle box = new GUIStyle();
+		public GUIStyle horizontalScrollbar = new GUIStyle();
+		public GUIStyle verticalScrollbar = new GUIStyle();
+	}
+
+	public sealed class GUILayoutOption
+	{
+		internal GUILayoutOption() { }
+	}
+
+	public static class GUI
+	{
+		static readonly List<string> s_Clicks = new List<string>();
+
+		public static GUISkin skin = new GUISkin();
+
+		// Host hook: the next Button (or SelectionGrid entry) whose text matches label reports one click.
+		// Line breaks and runs of spaces in the text count as one space.
+		public static void ClickLabel(string label) {
+			s_Clicks.Add(Plain(label));
+		}
+
+		internal static bool Clicked(string text) {
+			return s_Clicks.Remove(Plain(text));
+		}
+
+		static string Plain(string text) {
+			return string.Join(" ", (text ?? "").Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		public static void Label(Rect position, string text) { }
+		public static bool Button(Rect position, string text) { return Clicked(text); }
+	}
+
+	public static class GUILayout
+	{
+		static readonly GUILayoutOption s_Option = new GUILayoutOption();
+
+		public static GUILayoutOption Width(float width) { return s_Option; }
+		public static GUILayoutOption Height(float height) { return s_Option; }
+		public static GUILayoutOption MinHeight(float minHeight) { return s_Option; }
+		public static GUILayoutOption MaxWidth(float maxWidth) { return s_Option; }
+
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
+			return scrollPosition;
+		}
+		public static void EndScrollView() { }
+		public static void Space(float pixels) { }
+
+		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
+		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+
+		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) {
+			for (int i = 0; i < texts.Length; i++) {
+				if (GUI.Clicked(texts[i]))
+					return i;
+			}
+			return selected;
+		}
+	}
+
+	public static class Gizmos
+	{
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawRay(Vector3 from, Vector3 direction) { }
+		public static void DrawIcon(Vector3 center, string name) { }
+	}
+}
