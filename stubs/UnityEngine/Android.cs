@@ -25,9 +25,8 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) {
 			m_ClassName = className;
 			object standIn;
-			if (!s_StandIns.TryGetValue(className, out standIn)) {
+			if (!s_StandIns.TryGetValue(className, out standIn))
 				return;
-			}
 			if (standIn is Type) {
 				m_Type = (Type)standIn;
 				if (this is AndroidJavaClass)
