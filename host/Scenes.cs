@@ -18,6 +18,7 @@ namespace EvsarixHost
 		{
 			HeadlessEngine.RegisterScene(Init, BuildInit);
 			HeadlessEngine.RegisterScene(Game, BuildGame);
+			HeadlessEngine.RegisterScene(Demo, DemoScene.Build);
 		}
 
 		static void BuildInit()
@@ -25,6 +26,9 @@ namespace EvsarixHost
 			var kit = new SceneKit();
 			GameObject config = kit.Root("AppConfigController");
 			SceneKit.Set(config.AddComponent<AppConfigController>(), "currentBundleID", BundleId, "appConfigs", new[] { AppConfig() });
+
+			GameObject setting = kit.Root("GameCharSceneSetting");
+			setting.AddComponent<GameCharSceneSetting>().gameCharSceneInfos.Add(Inspector.SceneInfo());
 
 			GameObject init = kit.Root("InitController");
 			UILabel progress = SceneKit.Label(init, "ProgressLabel", "0.00%");
@@ -57,10 +61,13 @@ namespace EvsarixHost
 			};
 		}
 
+		// The game scene: the views first (the game's objects point into them), then the run, then the SDK's objects.
 		static void BuildGame()
 		{
 			var kit = new SceneKit();
-			kit.Root("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+			Views.Build(kit);
+			GameScene.Build(kit);
+			SdkObjects.Build(kit);
 			kit.Activate();
 		}
 	}

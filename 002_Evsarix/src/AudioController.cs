@@ -196,12 +196,12 @@ public class AudioController : MonoBehaviour {
     {
         Debug.Log(" onGameStateChanged  lastGameState " + lastGameState +" currentGameState: " + currentGameState);
 
-        if (lastGameState == GameController.gameState.pauseMenu &&  currentGameState == GameController.gameState.inMenu)
+        if (lastGameState == GameController.gameState.pauseMenu &&  currentGameState == GameController.gameState.startMenu)
         {
             PlayTitleTheme();
         }
 
-        if (currentGameState == GameController.gameState.inMenu)
+        if (currentGameState == GameController.gameState.startMenu)
         {
             PlayTitleTheme();
         }
@@ -229,7 +229,7 @@ public class AudioController : MonoBehaviour {
             
         }
 
-        if (currentGameState == GameController.gameState.inMenu)
+        if (currentGameState == GameController.gameState.startMenu)
         {
             _musicLerp = menuMusicLerp;
 

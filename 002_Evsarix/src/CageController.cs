@@ -43,12 +43,12 @@ public class CageController : MonoBehaviour {
 
     void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
     {
-        if (arg1 == GameController.gameState.inMenu && arg2 != GameController.gameState.opening)
+        if (arg1 == GameController.gameState.startMenu && arg2 != GameController.gameState.opening)
         {
             this.audio.volume = audio_player.volume = 0;            
         }
 
-        if (arg2 == GameController.gameState.inMenu)
+        if (arg2 == GameController.gameState.startMenu)
         {
             this.audio.volume = audio_player.volume = _globalAudioVolume;
             playIdle();

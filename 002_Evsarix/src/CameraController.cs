@@ -333,7 +333,7 @@ public class CameraController : MonoBehaviour
 
 
 
-        if ( newState == GameController.gameState.title ) {
+        if ( newState == GameController.gameState.startMenu ) {
 			reset ();
 			targetTransform = defaultTargetTransform;
 			SwitchCamMode(cameraMode.title);

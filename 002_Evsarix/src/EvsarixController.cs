@@ -206,8 +206,7 @@ public class EvsarixController : MonoBehaviour {
 			// while draining are still picked up because Count is checked again.
 			while (appEvents.Count > 0) {
 				//optional : when the game is opening or is playing, pause the current coroutine.
-				while ((currentGameState == GameController.gameState.invalid
-				        || currentGameState == GameController.gameState.opening
+				while ((currentGameState == GameController.gameState.opening
 				        || currentGameState == GameController.gameState.playing
 				        || currentGameState == GameController.gameState.characterStore
 				        || currentGameState == GameController.gameState.askForContinue
@@ -228,8 +227,7 @@ public class EvsarixController : MonoBehaviour {
 			// waits and newest-first order.
 			while (appEventParams.Count > 0) {
 				//optional : when the game is opening or is playing, pause the current coroutine.
-				while ((currentGameState == GameController.gameState.invalid
-				        || currentGameState == GameController.gameState.opening
+				while ((currentGameState == GameController.gameState.opening
 				        || currentGameState == GameController.gameState.playing
 				        || currentGameState == GameController.gameState.characterStore
 				        || currentGameState == GameController.gameState.askForContinue

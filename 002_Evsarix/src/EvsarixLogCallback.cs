@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Evsarix;
 using Evsarix.Facebook;
 using Evsarix.AppVersionCheck;
 using Evsarix.VirtualStore;

@@ -47,7 +47,7 @@ public class FacebookRankingController : MonoBehaviour {
 			Init();
 			return;
 		}
-		if (newState == GameController.gameState.inMenu){
+		if (newState == GameController.gameState.startMenu){
 			resetFBFDScore();
 			return;
 		}

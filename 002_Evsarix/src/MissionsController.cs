@@ -422,7 +422,7 @@ public class MissionsController : UnityEngine.MonoBehaviour{
 			if(GlobalSettings.GetInstance().saveMissionRewardsNonProgressively)
 				GameController.GetInstance().AddCurrentGems(rwd.gemQuantity);
 			else
-				gameDataManager.SetGem(rwd.gemQuantity);
+				gameDataManager.UpdateGem(rwd.gemQuantity);
 		}
 		if(rwd.hasCoins){
 			if(GlobalSettings.GetInstance().saveMissionRewardsNonProgressively)

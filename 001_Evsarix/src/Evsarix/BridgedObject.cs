@@ -12,7 +12,7 @@ namespace Evsarix
 
 		~BridgedObject ()
 		{
-			EvsarixGameObject.CurrentInstance.RunOnMainThread (() => {
+			EvsarixGameObject.CurrentInstance?.RunOnMainThread (() => {
 				var objectManager = new AndroidJavaClass ("evsarix.unity.androidbridge.core.ObjectManager").CallStatic<AndroidJavaObject> ("getInstance");
 				objectManager.Call ("releaseObject", this.ObjectId);
 			} );

@@ -7,5 +7,7 @@ namespace Evsarix
 		public EvsarixException(string str): base(str){
 
 		}
+		protected EvsarixException(Bridge.ObjectId objectId): base(Bridge.JniHelper.CallStatic<string>("evsarix.bridge.EvsarixExceptionBridge", "getMessage___String", objectId)){
+		}
 	}
 }

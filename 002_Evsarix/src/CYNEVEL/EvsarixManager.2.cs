@@ -146,7 +146,7 @@ namespace CYNEVEL
 	}
 	
 	//take over advertising
-	public class TakeOverAd: Evsarix.ICallback, Evsarix.Takeover.ITakeoverCallback
+	public class TakeOverAd: Evsarix.ICallback, Evsarix.Takeover.ITakeoverRequestCallback
 	{		
 		private Action<TakeOverAdStatusType> TakeOverBannerAdStatusChange;
 

@@ -75,7 +75,6 @@ namespace CYNEVEL
 
 		private void OnDestroy()
 		{
-			UnRegisterNotifications(10);
 			UnRegisterNotification();
 			RemoveEventListener();
 			RemoveBannerAd();

@@ -100,7 +100,7 @@ namespace Evsarix.VirtualStore {
 					callback.OnProductsQueryComplete(productList);
 					break;
 				case "onProductsQueryFail":
-					callback.OnProductPackagesQueryFail(VirtualStoreUnityMessageHelper.ExtractVirtualStoreException(evsarixUnityMessage));
+					callback.OnProductsQueryFail(VirtualStoreUnityMessageHelper.ExtractVirtualStoreException(evsarixUnityMessage));
 					break;
 				}
 			}

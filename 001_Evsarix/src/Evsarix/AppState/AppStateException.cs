@@ -1,0 +1,9 @@
+namespace Evsarix.AppState
+{
+	public class AppStateException : EvsarixException
+	{
+		public AppStateException (string message) : base(message)
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Evsarix.BannerAd
+{
+	public enum BannerPosition {
+		TOP,
+		BOTTOM,
+	}
+}

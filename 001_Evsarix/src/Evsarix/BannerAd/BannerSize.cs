@@ -1,0 +1,6 @@
+namespace Evsarix.BannerAd
+{
+	public enum BannerSize {
+		SMALL,
+	}
+}

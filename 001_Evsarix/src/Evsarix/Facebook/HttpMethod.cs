@@ -1,0 +1,7 @@
+namespace Evsarix.Facebook
+{
+	public enum HttpMethod {
+		GET,
+		POST,
+	}
+}

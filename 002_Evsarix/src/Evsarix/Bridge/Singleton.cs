@@ -1,0 +1,22 @@
+/*
+ * One shared instance of T, made on first use.
+ */
+namespace Evsarix.Bridge
+{
+    public static class Singleton<T> where T : new()
+    {
+        private static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new T();
+                }
+                return instance;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// The extension methods CountdownController and LogController import.
+namespace ExtensionMethods
+{
+	public static class Extensions
+	{
+	}
+}

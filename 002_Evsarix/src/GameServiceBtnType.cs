@@ -1,0 +1,9 @@
+/*
+ * What a game-service button does.
+ */
+public enum GameServiceBtnType
+{
+	Login,
+	LeaderBoard,
+	Achievement
+}

@@ -1,0 +1,43 @@
+/*
+ * The values MenuController publishes to the UI through OnPropertyChanged; the prefix names the
+ * value's type. Also parsed by name from the debug console.
+ */
+public enum UIPropertyType
+{
+	invalid,
+	int_Score,
+	int_TopScore,
+	int_Distance,
+	int_OwnedCoins,
+	int_OwnedGems,
+	int_UtilsAhead1000,
+	int_UtilsAhead2500,
+	int_UtilsResurrect,
+	int_ContinuePrice,
+	int_energy,
+	string_Coins,
+	string_Score,
+	string_TopScore,
+	string_Multiplier,
+	string_HealthHelm,
+	string_HealthShield,
+	string_HealthBoots,
+	string_ContinuePrice,
+	float_CoinComboBonusRequirement,
+	float_CoinsToNextStarSegment,
+	float_CurrentStamina,
+	float_TotalStamina,
+	bool_StarTop,
+	bool_StarCentre,
+	bool_StarBottom,
+	bool_Boost1000Button,
+	bool_Boost2500Button,
+	bool_ResurrectButton,
+	bool_HasContinues,
+	bool_HasGameCentre,
+	bool_RestartingGame,
+	bool_ContinueUseGems,
+	bool_hasGooglePlay,
+	bool_hasFacebook,
+	bool_hasGameCircle
+}

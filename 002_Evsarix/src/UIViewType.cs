@@ -1,0 +1,33 @@
+/*
+ * The screens and overlays MenuController shows; also parsed by name from the debug console.
+ */
+public enum UIViewType
+{
+	None,
+	Title,
+	InGame,
+	Pause,
+	Resume,
+	Continue,
+	Options,
+	Mission,
+	MissionReport,
+	MissionClear,
+	Store,
+	StoreLoading,
+	CharacterStore,
+	IAP,
+	Stats,
+	Leaderboard,
+	Facebook,
+	DailyBonus,
+	GameOver,
+	NotEnoughCoins,
+	NotEnoughGems,
+	AddEnergy,
+	BlackOut,
+	Referral,
+	Referral_success,
+	Update,
+	Invalid
+}
