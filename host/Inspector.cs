@@ -30,7 +30,7 @@ namespace EvsarixHost
 					Character("Puppy_3", CurrencyType.Gem, 0, gems: "20"),
 					Character("Puppy_6", CurrencyType.Friends, 1),
 					Character("Puppy_7", CurrencyType.Friends, 3),
-					Character("Puppy_10", CurrencyType.IAP, 0, iapIndex: "1", productId: Scenes.BundleId + ".puppy10", iap: "$0.99"),
+					Character("Puppy_10", CurrencyType.IAP, 0, iapIndex: "1", productId: Scenes.BundleId + ".puppy10", iap: "1"),
 				},
 				missionAchievementList = new List<MissionAchievement>(),
 				consumablePackageMappings = new[] {
@@ -50,7 +50,8 @@ namespace EvsarixHost
 			var powerups = new List<PowerupMapping>();
 			foreach (PowerupsController.PowerupType type in new[] { PowerupsController.PowerupType.Boost, PowerupsController.PowerupType.Invisible,
 				PowerupsController.PowerupType.Magnet, PowerupsController.PowerupType.MegaCoin, PowerupsController.PowerupType.CoinValue }) {
-				for (int level = 1; level <= 5; level++)
+				// The price of the next level; level 5 is the maximum, so it has none.
+				for (int level = 1; level <= 4; level++)
 					powerups.Add(new PowerupMapping(type, level, CurrencyType.Coin, 500 * level * level));
 			}
 			info.powerupMappings = powerups.ToArray();
@@ -71,8 +72,9 @@ namespace EvsarixHost
 		{
 			var upgrades = new List<UpgradeMapping>();
 			foreach (UpgradeBtnController.UtilityType type in Enum.GetValues(typeof(UpgradeBtnController.UtilityType))) {
-				for (int level = 1; level <= 3; level++)
-					upgrades.Add(new UpgradeMapping(type, level, level < 3 ? CurrencyType.Coin : CurrencyType.Gem, level < 3 ? 2000 * level : 10));
+				// The price of each level up to the maximum, 5: coins for the first three, gems for the last two.
+				for (int level = 1; level <= 5; level++)
+					upgrades.Add(new UpgradeMapping(type, level, level <= 3 ? CurrencyType.Coin : CurrencyType.Gem, level <= 3 ? 2000 * level : 10 * (level - 3)));
 			}
 			return new CharPricingInfo {
 				charType = name, currencyType = currency, price = price, gemPricing = gems,

@@ -19,6 +19,7 @@ namespace EvsarixHost
 			HeadlessEngine.RegisterScene(Init, BuildInit);
 			HeadlessEngine.RegisterScene(Game, BuildGame);
 			HeadlessEngine.RegisterScene(Demo, DemoScene.Build);
+			HeadlessEngine.RegisterScene(EvsarixTestScene.Name, EvsarixTestScene.Build);
 		}
 
 		static void BuildInit()

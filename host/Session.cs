@@ -20,9 +20,12 @@ namespace EvsarixHost
 			this.output = output;
 		}
 
-		public void Start(string dataFolder, string scene, bool debugConsole)
+		public void Start(string dataFolder, string scene, bool debugConsole, string language = null)
 		{
 			HeadlessEngine.Reset();
+			EtceteraAndroid.pendingAlert = null;
+			if (language != null)
+				Application.systemLanguage = Enum.TryParse(language, true, out SystemLanguage system) ? system : SystemLanguage.Unknown;
 			Directory.CreateDirectory(dataFolder);
 			HeadlessEngine.DataFolder = Path.GetFullPath(dataFolder);
 			StandIns.EvsarixA.PlatformA.Register();
@@ -81,6 +84,10 @@ namespace EvsarixHost
 				output.WriteLine("> " + e.Message);
 				return true;
 			}
+			if (HeadlessEngine.QuitRequested) {
+				output.WriteLine("> the game quit");
+				return false;
+			}
 			HeadlessEngine.RunFor(SettleSeconds);
 			return true;
 		}
@@ -108,6 +115,8 @@ namespace EvsarixHost
 		// NGUI's camera sends OnClick to the object under the touch; an OnGUI button is matched by its label.
 		void Click(string name)
 		{
+			if (EtceteraAndroidManager.clickAlertButton(name))
+				return;
 			GameObject target = HeadlessEngine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && PathMatches(go, name));
 			if (target != null) {
 				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -153,12 +162,17 @@ namespace EvsarixHost
 				}
 			}
 			text.AppendLine("== scene " + HeadlessEngine.LoadedScene + "; views on: " + (views.Count > 0 ? string.Join(", ", views) : "none"));
+			if (EtceteraAndroid.pendingAlert != null)
+				text.AppendLine("alert: " + EtceteraAndroid.pendingAlert[0] + " / " + EtceteraAndroid.pendingAlert[1] + " [" + string.Join("] [", EtceteraAndroid.pendingAlert.Skip(2)) + "]");
 			foreach (GameObject go in HeadlessEngine.SceneObjects()) {
 				if (!go.activeInHierarchy)
 					continue;
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 					text.AppendLine(LabelPath(go) + ": " + label.text);
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null)
+					text.AppendLine(LabelPath(go) + ": slider " + slider.sliderValue.ToString("0.00", CultureInfo.InvariantCulture));
 			}
 			return text.ToString();
 		}

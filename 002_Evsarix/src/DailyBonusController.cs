@@ -163,6 +163,11 @@ public class DailyBonusController : MonoBehaviour {
 		{
 			gameDataManager.SetNextCollectStampTime(System.DateTime.Now.ToString());
 		}
+		
+		if((System.DateTime.Parse(gameDataManager.GetNextCollectStampTime()) - TimeManager.GetCurrentDateTime()).TotalSeconds <= 0)
+		{
+			addStamp();
+		}
 	}
 	
 	private IEnumerator getDailyBonus()
@@ -181,6 +186,7 @@ public class DailyBonusController : MonoBehaviour {
 			FlurryController.LogEvent("Stamp Collection - Got a Stamp");
 			
 			gameDataManager.UpdateNumCollectedStamp(1);
+			numStamp++;
 			gameDataManager.SetNextCollectStampTime(TimeManager.GetTargetDateTime(88640).ToString());
 		}
 		
@@ -202,6 +208,7 @@ public class DailyBonusController : MonoBehaviour {
 		{
 			FlurryController.LogEvent("Stamp Collection - Completed a Collection");
 			
+			gameDataManager.SetNumCollectedStamp(0);
 			gettingBonus = true;
 			StartCoroutine("getBonusAnimation");
 		}
@@ -299,6 +306,11 @@ public class DailyBonusController : MonoBehaviour {
 	private IEnumerator finishGetBonusProcess()
 	{
 		yield return new WaitForSeconds(1.0f);
+		
+		if(OnFinishGetBonusGift != null)
+		{
+			OnFinishGetBonusGift();
+		}
 	}
 	
 	private void genBonus()
@@ -327,7 +339,6 @@ public class DailyBonusController : MonoBehaviour {
 	
 	private void resetAll()
 	{
-		gameDataManager.SetNumCollectedStamp(0);
 		_isPlayingGetBonusAnimation = false;
 		uiLabel_IncreaseItem.enabled = false;
 		uiLabel_IncreaseItem.text = string.Empty;

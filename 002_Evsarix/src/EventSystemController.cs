@@ -41,13 +41,14 @@ public class EventSystemController : MonoBehaviour
 		return _Instance;
 	}
 
-    IEnumerator start()
+    IEnumerator Start()
 	{
 		yield return StartCoroutine(registerOrLogin());
         if (isLoggedIn)
         {
 			loadEventSaves();
 			yield return StartCoroutine(fetchEvents());
+			loadEventBanner();
         }
     }
 
@@ -77,11 +78,11 @@ public class EventSystemController : MonoBehaviour
 					if (jsonObject is IDictionary)
 					{
 						IDictionary jsonO = (IDictionary)jsonObject;
-						if ((int)(System.Int64)jsonO["http_status"] == 200)
+						if (Convert.ToInt32(jsonO["http_status"]) == 200)
 						{
 							isLoggedIn = true;
 							auth_token = (string)jsonO["auth_token"];
-							access_id = (int)(System.Int64)jsonO["access_id"];
+							access_id = Convert.ToInt32(jsonO["access_id"]);
 							Debug.Log("- Login completed");
 							if (OnLoginCompleted != null)
 							{
@@ -128,7 +129,7 @@ public class EventSystemController : MonoBehaviour
 					if (jsonObject is IDictionary)
 					{
 						IDictionary jsonO = (IDictionary)jsonObject;
-						if ((int)(System.Int64)jsonO["http_status"] == 201)
+						if (Convert.ToInt32(jsonO["http_status"]) == 201)
 						{
 							isLoggedIn = true;
 							Debug.Log("- Registration completed");
@@ -137,7 +138,7 @@ public class EventSystemController : MonoBehaviour
 							eventUserData.user_passwd = (string)jsonO["user_passwd"];
 							saveUser();
 							auth_token = (string)jsonO["auth_token"];
-							access_id = (int)(System.Int64)jsonO["access_id"];
+							access_id = Convert.ToInt32(jsonO["access_id"]);
 							if (OnRegisterCompleted != null)
 							{
 								OnRegisterCompleted();
@@ -257,16 +258,16 @@ public class EventSystemController : MonoBehaviour
 				{
 					IDictionary m = (IDictionary)msg;
 					EventData eventData = new EventData();
-					eventData.event_id = (int)(Int64)m["event_id"];
+					eventData.event_id = Convert.ToInt32(m["event_id"]);
 					eventData.start_date = DateTime.Parse((String)m["start_date"]);
 					eventData.end_date = DateTime.Parse((String)m["end_date"]);
 					eventData.now = DateTime.Parse((String)m["now"]);
 					eventData.repeats = (String)m["repeats"];
-					eventData.priority = (int)(Int64)m["priority"];
+					eventData.priority = Convert.ToInt32(m["priority"]);
 					eventData.type = (String)m["type"];
 					eventData.eventConfigData.default_lang = (String)((IDictionary)m["config"])["default_lang"];
-					eventData.eventConfigData.delete = (int)(Int64)((IDictionary)m["config"])["delete"];
-					eventData.eventConfigData.disable = (int)(Int64)((IDictionary)m["config"])["disable"];
+					eventData.eventConfigData.delete = Convert.ToInt32(((IDictionary)m["config"])["delete"]);
+					eventData.eventConfigData.disable = Convert.ToInt32(((IDictionary)m["config"])["disable"]);
 					string[] systemLanguages = Enum.GetNames(typeof(SystemLanguage));
 					foreach (string l in systemLanguages)
 					{

@@ -3,12 +3,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class FBLeaderboardController : MonoBehaviour 
+public class FBLeaderboardController : MonoBehaviour, Evsarix.Facebook.IFacebookSessionCallback, Evsarix.Facebook.IFacebookApiCallback
 {
 	public static event System.Action<string,Texture> OnThumbnailGet;
 	public static event System.Action<List<ScoreInfo>> OnScoresGet;
 	
 	public static string CurrentPlayerID;
+
+	public string pictureURLPrefix = "http://graph.facebook.com/";
 	
 	public enum AfterTokenFetchAction { NULL, GetScore, PostScore};
 
@@ -37,6 +39,7 @@ public class FBLeaderboardController : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		_Instance = this;
 		addGameListeners();
+		Evsarix.Evsarix.AddCallback(this);
 	}
 
 	public static FBLeaderboardController GetInstance()
@@ -91,19 +94,33 @@ public class FBLeaderboardController : MonoBehaviour
 
 	public void OnFacebookLogout()
 	{
+		LogController.Log("fb logged out");
 	}
 
     public void OnFacebookCancelLogin()
     {
+		LogController.Log("fb login cancelled");
+		_afterTokenFetchAction = AfterTokenFetchAction.NULL;
     }
 
 	public void OnFacebookSessionFail(Exception e)
 	{
+		LogController.Log("fb session fail: " + e.Message);
+		_afterTokenFetchAction = AfterTokenFetchAction.NULL;
 	}
 	
 	public void init(AfterTokenFetchAction action)
 	{
 		Debug.Log("FB Leaderboard: init");
+		_afterTokenFetchAction = action;
+		if(Evsarix.Facebook.Facebook.IsLoggedIn())
+		{
+			OnFacebookLogin();
+		}
+		else
+		{
+			Evsarix.Facebook.Facebook.LoginForRead();
+		}
 	}
 	
 	private void getAccessToken()
@@ -142,9 +159,19 @@ public class FBLeaderboardController : MonoBehaviour
 		}
 	}
 
+	public void OnFacebookApiFail(Evsarix.Facebook.FacebookApiException e, Hashtable cargo)
+	{
+		LogController.Log("FB Leaderboard: " + _pendingApi + " failed: " + e.Message);
+		_pendingApi = string.Empty;
+	}
+
 	public void postScore(int score)
 	{
 		Debug.Log("FB Leaderboard: attempt PostScore: " + score);
+		_pendingApi = "postScore";
+		Hashtable parameters = new Hashtable();
+		parameters["score"] = score;
+		Evsarix.Facebook.Facebook.ExecuteApi("/me/scores", parameters, new ArrayList { "publish_actions" }, Evsarix.Facebook.HttpMethod.POST, null);
 	}
 	
 	private void onPostScoreCompleted(bool result)
@@ -154,6 +181,9 @@ public class FBLeaderboardController : MonoBehaviour
 	
 	public void getScores()
 	{
+		Debug.Log("FB Leaderboard: getScores");
+		_pendingApi = "getScore";
+		Evsarix.Facebook.Facebook.ExecuteApi("/" + AppConfigController.GetCurrentAppConfig().facebookID + "/scores", null, null, Evsarix.Facebook.HttpMethod.GET, null);
 	}
 	
 	private void onGetScoresCompleted(string key, object values)
@@ -278,7 +308,7 @@ public class FBLeaderboardController : MonoBehaviour
 	
 	private IEnumerator startGetThumbnail(string fbID)
 	{
-		WWW www = new WWW("http://graph.facebook.com/" + fbID + "/picture?redirect=false");
+		WWW www = new WWW(pictureURLPrefix + fbID + "/picture?redirect=false");
 				
 		yield return www;
 		

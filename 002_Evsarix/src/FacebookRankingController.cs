@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using CYNEVEL;
 
-public class FacebookRankingController : MonoBehaviour {
+public class FacebookRankingController : MonoBehaviour, Evsarix.Facebook.IFacebookSessionCallback {
 
 	public GameObject facebookLoginBtn;
 	public float btnDistance = -125;
@@ -28,18 +28,25 @@ public class FacebookRankingController : MonoBehaviour {
 	}
 	
 	private void Init(){
+		facebookLoginBtn.SetActive(!Evsarix.Facebook.Facebook.IsLoggedIn());
+		if (Evsarix.Facebook.Facebook.IsLoggedIn()){
+			loadingLeaderBoard();
+			FBLeaderboardController.GetInstance().getScores();
+		}
 	}
 
 	private void addListener(){
 		FBLeaderboardController.OnScoresGet += onScoreGet;
 		FBLeaderboardController.OnThumbnailGet += onThmubnailGet;
 		GameController.OnGameStateChanged += onGameStateChanged;
+		Evsarix.Evsarix.AddCallback(this);
 	}
 	
 	private void removeListener(){
 		FBLeaderboardController.OnScoresGet -= onScoreGet;
 		FBLeaderboardController.OnThumbnailGet -= onThmubnailGet;
 		GameController.OnGameStateChanged -= onGameStateChanged;
+		Evsarix.Evsarix.RemoveCallback(this);
 	}
 	
 	private void onGameStateChanged(GameController.gameState oldState, GameController.gameState newState){
@@ -54,6 +61,9 @@ public class FacebookRankingController : MonoBehaviour {
 	}
 
 	private void onScoreGet(List<FBLeaderboardController.ScoreInfo> ls){
+		uiLabel_Loading.enabled = false;
+		resetFBFDScore();
+		genFacebookFdScore(ls);
 	}
 	
 	private void onThmubnailGet(string id,Texture t){
@@ -61,16 +71,21 @@ public class FacebookRankingController : MonoBehaviour {
 	}
 	
 	public void OnFacebookLogin(){
+		facebookLoginBtn.SetActive(false);
 		loadingLeaderBoard();
 	}
 	
 	public void OnFacebookLogout(){
+		resetFBFDScore();
+		facebookLoginBtn.SetActive(true);
 	}
 	
 	public void OnFacebookCancelLogin(){
+		facebookLoginBtn.SetActive(true);
 	}
 	
 	public void OnFacebookSessionFail(System.Exception e){
+		facebookLoginBtn.SetActive(true);
 	}
 
 	private void genFacebookFdScore(List<FBLeaderboardController.ScoreInfo> ls){

@@ -2211,6 +2211,8 @@ public class GameController : MonoBehaviour
         CoinController.CoinEvent += coinEvent;
         PowerupsController.PowerupEvent += powerupEvent;
         DialogController.OnDialogClicked += onDialogClicked;
+        PurchaseController.OnMoneyReceived += onIAPMoneyReceived;
+        PurchaseController.OnGemReceived += onIAPGemReceived;
     }
 
     void removeListener()
@@ -2254,6 +2256,8 @@ public class GameController : MonoBehaviour
         CoinController.CoinEvent -= coinEvent;
         PowerupsController.PowerupEvent -= powerupEvent;
         DialogController.OnDialogClicked -= onDialogClicked;
+        PurchaseController.OnMoneyReceived -= onIAPMoneyReceived;
+        PurchaseController.OnGemReceived -= onIAPGemReceived;
     }
 
     void onThemeChangeCompleted(RoadTheme rt)
@@ -3042,6 +3046,7 @@ public class GameController : MonoBehaviour
                 break;
         }
 
+        changeGameState(gameState.missionReport);
         guiEvent(GuiEvents.GuiEventType.GameOver);
         askForRanking();
         FlurryController.LogEvent("Each Run - Score", "score", getScoreRate());

@@ -8,6 +8,7 @@ public class GameServiceBtn : MonoBehaviour {
 	}
 	
 	void clicked(){
-		PlayerPrefs.DeleteAll();
+		if (GoogleGameController.GetInstance() != null) GoogleGameController.GetInstance().clickedBtn(type);
+		else if (IOSGameController.GetInstance() != null) IOSGameController.GetInstance().clickedBtn(type);
 	}
 }

@@ -60,6 +60,10 @@ public class GameSettingsBtn : MonoBehaviour {
     }
     #region toggle FB button
     private void clickedFacebookBtn() {
+		if (Evsarix.Facebook.Facebook.IsLoggedIn()) {
+			Evsarix.Facebook.Facebook.Logout();
+			return;
+		}
 		FlurryController.LogEvent("@ Login Facebook From Options");
 		FBLeaderboardController.GetInstance().init(FBLeaderboardController.AfterTokenFetchAction.NULL);
 	}

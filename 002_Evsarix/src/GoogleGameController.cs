@@ -46,11 +46,15 @@ public class GoogleGameController : MonoBehaviour {
 	void addListener(){
 		GameController.OnNewHighscore += onNewHighestScore;
 		GameController.OnGameFinishedDistance += onGameFinishedDistance;	
+		GameServices.authenticationSucceededEvent += authenticationSucceeded;
+		GameServices.authenticationFailedEvent += authenticationFailed;
 	}
 	
 	void removeListener(){
 		GameController.OnNewHighscore -= onNewHighestScore;
 		GameController.OnGameFinishedDistance -= onGameFinishedDistance;
+		GameServices.authenticationSucceededEvent -= authenticationSucceeded;
+		GameServices.authenticationFailedEvent -= authenticationFailed;
 	}
 	
 	void OnDestroy(){
@@ -66,14 +70,21 @@ public class GoogleGameController : MonoBehaviour {
 		onNewHighestScore(gameDataManager.GetHighestScore());
 		
 		if( !gameDataManager.GetLastTimeHaveSentAchievement() ){
+			bool sent = true;
 			for( int i = 0; i < 34; i++ ){
 				if( gameDataManager.GetMission((MissionsController.MissionList)i) ){
+					MissionAchievement achievement = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().missionAchievementList.Find(a => a.missionKey == (MissionsController.MissionList)i);
+					if( achievement != null ){
+						sent &= GameServices.unlockAchievement(achievement.missionGoogleKey);
+					}
 				}
 			}
+			gameDataManager.SetLastTimeHaveSentAchievement(sent);
 		}
 
 		if(_pendingLeaderBoard){
 			_pendingLeaderBoard = false;
+			clickLeaderBoard();
 		}
 	}
 	
@@ -89,11 +100,13 @@ public class GoogleGameController : MonoBehaviour {
 	
 	void onNewHighestScore(int score){
 		if(!string.IsNullOrEmpty(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID)){
+			GameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID, score);
 		}
 	}
 
 	void onGameFinishedDistance(int distance){
 		if(!string.IsNullOrEmpty(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().distanceLeaderboardID)){
+			GameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().distanceLeaderboardID, distance);
 		}
 	}
 
@@ -120,12 +133,28 @@ public class GoogleGameController : MonoBehaviour {
 	}
 	
 	void clickLeaderBoard(){
+		if(!_isAuthenticated){
+			_pendingLeaderBoard = true;
+			loginGooglePlus();
+			return;
+		}
+		GameServices.showLeaderboard(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID);
 	}
 	
 	void clickAchiecement(){
+		if(!_isAuthenticated){
+			loginGooglePlus();
+			return;
+		}
+		GameServices.showAchievements();
 	}
 	
 	void loginGooglePlus(){
+		if(_isLoggingIn){
+			return;
+		}
+		_isLoggingIn = true;
+		GameServices.authenticate();
 	}
 
 	void logoutGooglePlus(){

@@ -90,6 +90,9 @@ public class IAPBtn : MonoBehaviour {
 				heyzapController.hasActiveReward = true;
 			}
 			break;
+		default:
+			PurchaseController.PurchaseInAppProduct(getPackageString());
+			break;
 		}
 	}
 	

@@ -25,7 +25,8 @@ public class MenuController : MonoBehaviour {
 	public List<UIPropertyWatch> list_watch_properties = new List<UIPropertyWatch>();
 	
 	public object GetProperty ( UIPropertyType type ) {
-		return null;
+		object obj;
+		return _dict_properties.TryGetValue(type, out obj) ? obj : null;
 	}
 
 	public string gemSpriteName = "UI_coin_l2";

@@ -35,6 +35,9 @@ public class ReferralController : MonoBehaviour {
 
 	public float[] chanceReferral = new float[]{0.35f,0.35f,0.2f,0.08f,0.02f };
 
+	public string pingURL = "http://www.google.com";
+	public string pingURL2 = "http://www.baidu.com";
+
 	bool IsThereConnection;
 	bool WasThereConnection;
 
@@ -221,13 +224,13 @@ public class ReferralController : MonoBehaviour {
 			yield return new WaitForSeconds(10f);
 		}else {
 			//Test Ping
-			WWW testPing = new WWW("http://www.google.com");
+			WWW testPing = new WWW(pingURL);
 			yield return testPing;
 			IsThereConnection = string.IsNullOrEmpty(testPing.error);
 			testPing.Dispose();
 
 			if (!IsThereConnection) {
-				WWW test2Ping = new WWW("http://www.baidu.com");
+				WWW test2Ping = new WWW(pingURL2);
 				yield return test2Ping;
 				IsThereConnection = string.IsNullOrEmpty(test2Ping.error);
 				test2Ping.Dispose();

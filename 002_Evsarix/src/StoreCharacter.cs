@@ -39,10 +39,12 @@ public class StoreCharacter : MonoBehaviour
 
     void addListener()
     {
+        PurchaseController.OnFinishPurchaseChar += onFinishedPurchaseChar;
     }
 
     void removeListener()
     {
+        PurchaseController.OnFinishPurchaseChar -= onFinishedPurchaseChar;
     }
 
     void OnDestroy()
@@ -92,7 +94,7 @@ public class StoreCharacter : MonoBehaviour
                 gameDataManager.SetCharacterUnlocked(character, true);
                 finishPurchasing();
 
-                gameDataManager.UpdateCurrency(-characterCost);
+                gameDataManager.UpdateGem(-characterGemPrice);
 
                 shopManager.DispatchPurchaseCharacter(character, currencyPriceType, true);
             }
@@ -104,7 +106,7 @@ public class StoreCharacter : MonoBehaviour
         }
         else if ( currencyPriceType == CurrencyType.IAP )
         {
-
+            PurchaseController.GetInstance().purchaseCharacter(character);
         }
 	}
     

@@ -119,7 +119,7 @@ public class StorePowerup : MonoBehaviour {
 		map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType , level);
 		
 		currentMap = map;
-		Debug.Log("StorePowerup<color=yellow> Current power up ugrade Cost: </color>" + currentMap.cost);
+		Debug.Log("StorePowerup<color=yellow> Current power up ugrade Cost: </color>" + (currentMap != null ? currentMap.cost : 0));
         setDescription();
         Debug.Log("<color=green>-----------------=====================[End LoadPowerMapping Buy Powerup upgrade]========================----------------------------------</color>");
 
@@ -173,7 +173,7 @@ public class StorePowerup : MonoBehaviour {
             gameDataManager.UpdateCurrency(-map.cost);
             shopManager.DispatchPurchasePowerUpUpgrade(powerupType, map.currency, true);
             BuyPowerupUpgrade();
-            Debug.Log("StorePowerup buy power up: " + currentMap.type.ToString());
+            Debug.Log("StorePowerup buy power up: " + powerupType.ToString());
          
         }
         else

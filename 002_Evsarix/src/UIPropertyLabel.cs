@@ -69,7 +69,19 @@ public class UIPropertyLabel : MonoBehaviour {
 	}
 	
 	private void setText() {
-	
+		for(int i = 0; i < parameters.Count; i ++) {
+			object val = _derivedParameters[i];
+			string format = i < formats.Count ? formats[i] : null;
+			if(val == null)
+				_formatParameters[i] = string.Empty;
+			else
+				_formatParameters[i] = string.IsNullOrEmpty(format) ? val.ToString() : string.Format(format, val);
+		}
+		string baseText = useLocalization ? Localization.instance.Get(localizationKey) : text;
+		if(formatEntireText)
+			_uiLabel.text = string.Format(baseText, _formatParameters.ToArray());
+		else
+			_uiLabel.text = baseText + string.Concat(_formatParameters.ToArray());
 	}
 	
 	private void onPropertyChanged(UIPropertyType type, object val) {

@@ -101,7 +101,7 @@ public class UpgradeBtnController : MonoBehaviour {
                     initUpgradeBtn();
                     updateEquipItem();
                     gameDataManager.UpdateCurrency(-needed);
-                    shopManager.DispatchPurchaseUpgrade(currentMapping.type, currencyType, true);
+                    shopManager.DispatchPurchaseUpgrade(utilityType, currencyType, true);
                     Debug.Log("<color=red>Buy Successful</color>");
                 } else {
                     shopManager.DispatchPurchaseUpgrade(currentMapping.type, currencyType, false);
@@ -113,7 +113,7 @@ public class UpgradeBtnController : MonoBehaviour {
                     initUpgradeBtn();
                     updateEquipItem();
                     gameDataManager.UpdateGem(-needed);
-                    shopManager.DispatchPurchaseUpgrade(currentMapping.type, currencyType, true);
+                    shopManager.DispatchPurchaseUpgrade(utilityType, currencyType, true);
                     Debug.Log("<color=red>Buy Successful</color>");
                 } else {
                     shopManager.DispatchPurchaseUpgrade(currentMapping.type, currencyType, false);

@@ -37,17 +37,40 @@ namespace UnityEngine
 	public static class GUI
 	{
 		static readonly List<string> s_Clicks = new List<string>();
+		// The GUILayout labels drawn since the outermost layout group of this OnGUI pass began.
+		static readonly List<string> s_Sections = new List<string>();
+		static int s_Depth;
 
 		public static GUISkin skin = new GUISkin();
 
 		// Host hook: the next Button (or SelectionGrid entry) whose text matches label reports one click.
-		// Line breaks and runs of spaces in the text count as one space.
+		// Line breaks and runs of spaces in the text count as one space. "SECTION/LABEL" matches only a
+		// button drawn after the GUILayout label SECTION in the same pass (for a label two sections share).
 		public static void ClickLabel(string label) {
 			s_Clicks.Add(Plain(label));
 		}
 
 		internal static bool Clicked(string text) {
-			return s_Clicks.Remove(Plain(text));
+			if (s_Clicks.Remove(Plain(text)))
+				return true;
+			foreach (string section in s_Sections)
+				if (s_Clicks.Remove(section + "/" + Plain(text)))
+					return true;
+			return false;
+		}
+
+		internal static void LabelDrawn(string text) {
+			s_Sections.Add(Plain(text));
+		}
+
+		internal static void BeginGroup() {
+			if (s_Depth++ == 0)
+				s_Sections.Clear();
+		}
+
+		internal static void EndGroup() {
+			if (s_Depth > 0)
+				s_Depth--;
 		}
 
 		static string Plain(string text) {
@@ -67,17 +90,18 @@ namespace UnityEngine
 		public static GUILayoutOption MinHeight(float minHeight) { return s_Option; }
 		public static GUILayoutOption MaxWidth(float maxWidth) { return s_Option; }
 
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { GUI.BeginGroup(); }
+		public static void EndHorizontal() { GUI.EndGroup(); }
+		public static void BeginVertical(params GUILayoutOption[] options) { GUI.BeginGroup(); }
+		public static void EndVertical() { GUI.EndGroup(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
+			GUI.BeginGroup();
 			return scrollPosition;
 		}
-		public static void EndScrollView() { }
+		public static void EndScrollView() { GUI.EndGroup(); }
 		public static void Space(float pixels) { }
 
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.LabelDrawn(text); }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }

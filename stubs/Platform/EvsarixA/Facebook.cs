@@ -11,7 +11,8 @@ namespace StandIns.EvsarixA
 	/// Login signs in the local player (id: a hash of this machine, name: the user's login name).
 	/// The api answers GET /me, POST .../scores (the score param) and GET .../scores from the
 	/// scores posted to it; any other call fails. Dialogs complete with their params; photo
-	/// uploads of an existing file answer a new photo id.
+	/// uploads of an existing file answer a new photo id. Hooks: LoginAnswer makes the next logins
+	/// cancelled or failed; AddFriend adds a friend's score to the scores answered.
 	/// </summary>
 	public class FacebookBridge
 	{
@@ -22,12 +23,25 @@ namespace StandIns.EvsarixA
 		readonly string playerId = PlatformA.MachineId("facebook");
 		readonly string playerName = Environment.UserName;
 		readonly Dictionary<string, int> scores = new Dictionary<string, int>();
+		readonly Dictionary<string, string> friends = new Dictionary<string, string>();
 		bool loggedIn;
+
+		// What a login answers: null signs in, "cancel" is the player cancelling, anything else fails with that message.
+		public static string LoginAnswer;
+
+		// A friend who plays the game with that score.
+		public static void AddFriend(string id, string name, int score)
+		{
+			PlatformA.Facebook.friends[id] = name;
+			PlatformA.Facebook.scores[id] = score;
+		}
 		int photos;
 
 		internal void Reset()
 		{
 			scores.Clear();
+			friends.Clear();
+			LoginAnswer = null;
 			loggedIn = false;
 			photos = 0;
 		}
@@ -39,6 +53,16 @@ namespace StandIns.EvsarixA
 
 		public void loginForRead()
 		{
+			if (LoginAnswer == "cancel") {
+				PlatformA.Log("facebook: login cancelled");
+				PlatformA.Callback(SessionProxy, "onFacebookCancelLogin", new Hashtable());
+				return;
+			}
+			if (LoginAnswer != null) {
+				PlatformA.Log("facebook: login failed: " + LoginAnswer);
+				PlatformA.Callback(SessionProxy, "onFacebookSessionFail", new Hashtable { { "exception", LoginAnswer } });
+				return;
+			}
 			loggedIn = true;
 			PlatformA.Log("facebook: " + playerName + " (" + playerId + ") logged in");
 			PlatformA.Callback(SessionProxy, "onFacebookLogin", new Hashtable());
@@ -76,8 +100,8 @@ namespace StandIns.EvsarixA
 				Respond(new Hashtable { { "success", true } }, cargo);
 			} else if (httpMethod == "GET" && route.EndsWith("/scores")) {
 				var data = new ArrayList();
-				foreach (KeyValuePair<string, int> score in scores.OrderByDescending(s => s.Value))
-					data.Add(new Hashtable { { "user", Player() }, { "score", score.Value } });
+				foreach (KeyValuePair<string, int> score in scores)
+					data.Add(new Hashtable { { "user", score.Key == playerId ? Player() : new Hashtable { { "id", score.Key }, { "name", friends[score.Key] } } }, { "score", score.Value } });
 				Respond(new Hashtable { { "data", data } }, cargo);
 			} else {
 				Fail(httpMethod + " " + path + " is not answered on this machine", cargo);
