@@ -71,8 +71,8 @@ namespace EvsarixHost
 			GameObject clearView = Views.Panel(UIViewType.MissionClear);
 			SceneKit.Label(clearView, "Title", "Mission Clear");
 			GameObject clear = SceneKit.Child(controllers, "MissionClearController");
-			SceneKit.Set(clear.AddComponent<MissionClearController>(), "clearTween", new UITweener[0], "clearTweenInterval", 0.3f,
-				"addGemInterval", 0.1f, "rewardLabel", SceneKit.Label(clearView, "Reward"), "gemLabel", SceneKit.Label(clearView, "Gems"));
+			SceneKit.Set(clear.AddComponent<MissionClearController>(), "clearTween", new UITweener[0], "clearTweenInterval", 0.5f,
+				"addGemInterval", 0.3f, "rewardLabel", SceneKit.Label(clearView, "Reward"), "gemLabel", SceneKit.Label(clearView, "Gems"));
 			OnTween(clearView, clear, "AddViewFinished");
 
 			// The report after a run, on the game over screen: the multiplier, the next mission and the missions met.

@@ -284,6 +284,10 @@ namespace EvsarixHost
 				GameObject preview = (GameObject)Instantiate(character);
 				preview.transform.parent = objects.transform;
 				PlayerController player = preview.GetComponent<PlayerController>();
+				// The pose a preview plays when shown, bought or equipped (the run never plays it).
+				AnimationClip activated = new AnimationClip("activated_0", 1f);
+				preview.GetComponent<Animation>().AddClip(activated, activated.name);
+				player.clipsActivated = new List<AnimationClip> { activated };
 				data.Add(new CharacterShopController.CharacterData { charType = player.playerCharacter, playerController = player,
 					camFocusPoint = preview.transform, camFocusPoint_upgrade = preview.transform });
 				order.Add(player.playerCharacter);

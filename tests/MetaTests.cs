@@ -13,13 +13,19 @@ namespace Evsarix.Tests
 	{
 		static GameDataManager Data { get { return GameDataManager.GetInstance(); } }
 
+		// The road of the runs these tests make: the same each time.
+		public MetaTests()
+		{
+			UnityEngine.Random.InitState(1);
+		}
+
 		// Lets the run go on until the runner dies and the game over screen shows.
 		static string RunToGameOver(GameHost game)
 		{
-			for (int i = 0; i < 60 && GameController.GetInstance().currentGameState != GameController.gameState.gameOver; i++)
-				game.Run("wait 1");
+			for (int i = 0; i < 240 && GameController.GetInstance().currentGameState != GameController.gameState.gameOver; i++)
+				game.Run("wait 0.25");
 			Assert.Equal(GameController.gameState.gameOver, GameController.GetInstance().currentGameState);
-			return game.Run("wait 1", "screen");
+			return game.Screen();
 		}
 
 		static T Call<T>(object target, string method, params object[] args)
@@ -51,10 +57,12 @@ namespace Evsarix.Tests
 			game.Run("click TapToStart", "wait 2");
 			Assert.True(Data.GetMission(MissionsController.MissionList.BasicPowers));
 			Assert.Equal(2, GameController.GetInstance().currentMultiplier);
-			Assert.Contains("Status/Multiplier: x2", game.Screen());
+			string hud = game.Screen();
+			Assert.True(hud.Contains("Status/Multiplier: x2"), hud);
 			Assert.Equal(2 + 1, Data.GetGem());	// the reward, and the gem every game start gives
 			string report = RunToGameOver(game);
-			Assert.Contains("views on: GameOver, MissionClear", report);
+			Assert.Contains("MissionClear/Reward: +02", report);
+			Assert.Matches("views on: [^\n]*MissionClear", report);
 			Assert.Contains("ReportRow(Clone)/Name: All Prepped", report);
 			Assert.Contains("NextMission/Name: Amateur Jogger", report);
 			game.Run("wait 3");
@@ -173,11 +181,13 @@ namespace Evsarix.Tests
 
 		static string OwnCode(GameHost game)
 		{
-			// The reachability check has answered once the stand-in server was asked and a frame passed.
-			for (int i = 0; i < 200 && StandIns.PingServer.Requests == 0; i++)
+			// The reachability check (a ping of the stand-in server on this machine) answers in real time.
+			FieldInfo connected = typeof(ReferralController).GetField("IsThereConnection", BindingFlags.Instance | BindingFlags.NonPublic);
+			for (int i = 0; i < 300 && !(bool)connected.GetValue(ReferralController.GetInstance()); i++) {
 				Thread.Sleep(10);
-			Thread.Sleep(100);
-			game.Run("wait 0.5");
+				game.Run("wait 0.1");
+			}
+			Assert.True(StandIns.PingServer.Requests > 0);
 			return Data.GetReferralCode();
 		}
 
@@ -260,9 +270,10 @@ namespace Evsarix.Tests
 			game.Restart();
 			game.Run("wait 1");
 			Assert.Contains("app event reported: PPA: playsecondday", game.Log.ToString());
-			game.Run("click TapToStart");
+			// Promotions: every third store, pause or mission report visit reports its promo event.
+			game.Run("click Store", "click Store/Back", "click TapToStart", "wait 3", "click Pause", "click Resume");
 			RunToGameOver(game);
-			game.Run("wait 2");
+			Assert.DoesNotContain("app event reported: promo1", game.Log.ToString());
 			Assert.Contains("app event reported: promo4", game.Log.ToString());
 		}
 

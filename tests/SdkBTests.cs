@@ -60,12 +60,12 @@ namespace Evsarix.Tests
 		}
 
 		[Theory]
-		[InlineData("ShowCustomerSupport", "customersupport", "customer support")]
-		[InlineData("ShowMoreApps", "moreapps", "more apps")]
-		public void AppEventsOpenTheirPages(string button, string appEvent, string page)
+		[InlineData("Support", "customersupport", "customer support")]
+		[InlineData("MoreGames", "moreapps", "more apps")]
+		public void OptionsButtonsReportTheirAppEventsAndOpenTheirPages(string button, string appEvent, string page)
 		{
-			using var game = new GameHost(EvsarixTestScene.Name);
-			string log = game.Run("click " + button);
+			using var game = new GameHost();
+			string log = game.Run("click Options", "click " + button);
 			Assert.Contains("[PlatformB] app event reported: " + appEvent, log);
 			Assert.Contains("[PlatformB] " + page + " page shown", log);
 			Assert.DoesNotContain("banner", log);
@@ -183,16 +183,14 @@ namespace Evsarix.Tests
 			Assert.StartsWith("OnRestoreEvsarixVirtualGoods", Status(game));
 		}
 
+		// The store's buy button dispatches through ShopManager; GameController listens (no coins: not enough).
 		[Fact]
 		public void ShopManagerEventsReachTheGameController()
 		{
 			using var game = new GameHost();
-			int from = game.Log.GetStringBuilder().Length;
-			ShopManager.GetInstance().DispatchPurchasePowerUpUpgrade(PowerupsController.PowerupType.Magnet, CurrencyType.Coin, true);
-			ShopManager.GetInstance().DispatchPurchaseCharacter("Girl", CurrencyType.Gem, false);
-			string log = game.Log.ToString().Substring(from);
-			Assert.Contains("GameController OnPurchaseUpgrade charType Magnet status True", log);
-			Assert.Contains("GameController OnPurchaseCharacter charType Girl status False", log);
+			string log = game.Run("click Store", "click Upgrade_Magnet");
+			Assert.Contains("GameController OnPurchaseUpgrade charType Magnet status False", log);
+			Assert.Contains("NotEnoughCoins", game.Screen());
 		}
 
 		// CallbackCenter: a callback interface of the tests' own, so the game's callbacks take no part.

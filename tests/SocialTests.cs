@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using CYNEVEL;
 using StandIns.EvsarixA;
 using StandIns.Services;
@@ -15,12 +17,24 @@ namespace Evsarix.Tests
 	{
 		const string ToRanking = "click LeaderBoard";
 
+		// The local server answers in real time while game time runs as fast as frames go: lets the game
+		// run on until its log from that point shows that text (10 s at most) and returns the log from there.
+		static string WaitFor(GameHost game, string text, int from = 0)
+		{
+			for (int i = 0; i < 500 && !game.Log.ToString().Substring(from).Contains(text); i++) {
+				Thread.Sleep(20);
+				game.Run("wait 0.05");
+			}
+			return game.Log.ToString().Substring(from);
+		}
+
 		[Fact]
 		public void FacebookLoginPostsThePendingHighScoreThenBuildsTheRankingWithPictures()
 		{
 			using var game = new GameHost();
 			GameDataManager.GetInstance().SetPendToPostHighestScore(321);
-			string log = game.Run(ToRanking, "click FBRanking", "click FacebookLogin", "wait 1");
+			game.Run(ToRanking, "click FBRanking", "click FacebookLogin");
+			string log = WaitFor(game, "/picture.png");
 			Assert.Contains("facebook api POST /me/scores {\"score\":321}", log);
 			Assert.Equal(0, GameDataManager.GetInstance().GetPendToPostHighestScore());
 			Assert.Matches("GET /graph/[0-9a-f]+/picture.png", log);
@@ -110,12 +124,13 @@ namespace Evsarix.Tests
 		public void TheEventsServerRegistersThenLogsInAndTheBannerIsShownAsOftenAsItRepeats()
 		{
 			using var game = new GameHost();
-			string log = game.Log.ToString() + game.Run("wait 1");
+			string log = WaitFor(game, "- Successfully loaded event texture");
 			Assert.Contains("- Registration completed", log);
 			Assert.Contains("- Successfully loaded event texture: 1", log);
 			Assert.Contains("<shownCount>1</shownCount>", File.ReadAllText(Path.Combine(game.DataFolder, "EventSave")));
+			int from = game.Log.ToString().Length;
 			game.Restart();
-			log = game.Run("wait 1");
+			log = WaitFor(game, "- Event query completed", from);
 			Assert.Contains("- Login completed", log);
 			Assert.Contains("- Event query completed", log);
 			Assert.DoesNotContain("Try to load event texture", log);
@@ -127,8 +142,8 @@ namespace Evsarix.Tests
 			LocalServer.Down = true;
 			try {
 				using var game = new GameHost();
-				string log = game.Log.ToString() + game.Run("wait 1");
-				Assert.Contains("! Cannot register user", log);
+				string log = WaitFor(game, "! Cannot register user");
+				Assert.True(log.Contains("! Cannot register user"), log);
 				Assert.False(File.Exists(Path.Combine(game.DataFolder, "EventUserData")));
 			} finally {
 				LocalServer.Down = false;
@@ -149,7 +164,7 @@ namespace Evsarix.Tests
 			LocalServer.EventsJson = "[" + ev(1, priority1, daysLeft1) + "," + ev(2, priority2, 5) + "]";
 			try {
 				using var game = new GameHost();
-				string log = game.Log.ToString() + game.Run("wait 1");
+				string log = WaitFor(game, "- Successfully loaded event texture");
 				Assert.Contains("GET /events/banner/" + banner + ".png", log);
 				Assert.Single(log.Split('\n').Where(l => l.Contains("GET /events/banner/")));
 			} finally {
@@ -166,13 +181,20 @@ namespace Evsarix.Tests
 		public void TheDebugConsoleTakesItsCommandsAndSuggests()
 		{
 			using var game = new GameHost(debugConsole: true);
-			GameDataManager data = GameDataManager.GetInstance();
-			int coins = data.GetCurrency(), gems = data.GetGem();
-			string log = game.Run("type LogInput add coins 100", "type LogInput add gems 5", "type LogInput msg LogController i_Log hello", "type LogInput /");
-			Assert.Equal(coins + 100, data.GetCurrency());
-			Assert.Equal(gems + 5, data.GetGem());
-			Assert.Contains("[LogController] hello", log);
-			Assert.Contains(HeadlessEngine.SceneObjects(), go => go.name == "Suggestion(Clone)" && go.GetComponent<LogSuggestionButton>().label.text == "add coins ");
+			try {
+				GameDataManager data = GameDataManager.GetInstance();
+				Assert.Equal(999999, data.GetCurrency());
+				string log = game.Run("type LogInput add coins 100", "type LogInput add gems 5", "type LogInput msg LogController i_Log hello", "type LogInput /");
+				Assert.Equal(999999 + 100, data.GetCurrency());
+				Assert.Equal(999 + 5, data.GetGem());
+				Assert.Contains("[LogController] hello", log);
+				Assert.Contains(HeadlessEngine.SceneObjects(), go => go.name == "Suggestion(Clone)" && go.GetComponent<LogSuggestionButton>().label.text == "add coins ");
+			} finally {
+				// The console's grant at every game start is a handler of a static event: it would outlive this game in the test process.
+				FieldInfo onGameInit = typeof(GameController).GetField("OnGameInit", BindingFlags.Static | BindingFlags.NonPublic);
+				foreach (Delegate handler in ((Delegate)onGameInit.GetValue(null)).GetInvocationList().Where(h => h.Target is LogController))
+					onGameInit.SetValue(null, Delegate.Remove((Delegate)onGameInit.GetValue(null), handler));
+			}
 		}
 
 		[Fact]
@@ -182,7 +204,7 @@ namespace Evsarix.Tests
 			Assert.Contains("Title/VersionNum: v1.0.0", game.Screen());
 			game.Run("key S", "wait 1");
 			Assert.Single(Directory.GetFiles(Path.Combine(game.DataFolder, "Screenshot"), "Screenshot_*.png"));
-			Assert.Equal(3, game.Log.ToString().Split('\n').Count(l => l.Trim() == "alive"));
+			Assert.Equal(3, WaitFor(game, "Finished.").Split('\n').Count(l => l.Trim() == "alive"));
 			GameObject events = GameObject.Find("EventSystemController");
 			HeadlessEngine.LoadScene(EvsarixHost.Scenes.Demo);
 			Assert.Null(GameObject.Find("UI Root"));

@@ -2255,6 +2255,7 @@ public class GameController : MonoBehaviour
         MissionsController.OnMissionUnlocked -= unlockMission;
         CoinController.CoinEvent -= coinEvent;
         PowerupsController.PowerupEvent -= powerupEvent;
+        PlayerController.PlayerEvent -= playerEvent;
         DialogController.OnDialogClicked -= onDialogClicked;
         PurchaseController.OnMoneyReceived -= onIAPMoneyReceived;
         PurchaseController.OnGemReceived -= onIAPGemReceived;

@@ -52,6 +52,13 @@ using UnityEngine;
 			PowerupsController.PowerupEvent += powerupEvent;
 		}
 
+		void OnDestroy()
+		{
+			GameController.OnStaminaChanged -= HandleGameControllerOnStaminaChanged;
+			GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
+			PowerupsController.PowerupEvent -= powerupEvent;
+		}
+
 		void HandleGameControllerOnGameStateChanged (GameController.gameState arg1, GameController.gameState arg2)
 		{
 			if (arg2 == GameController.gameState.playing)

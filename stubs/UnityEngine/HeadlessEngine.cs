@@ -198,6 +198,10 @@ namespace UnityEngine
 			foreach (Behaviour b in s_Behaviours.ToArray())
 				if (b is MonoBehaviour && b.m_Awoken && !b.m_Destroyed)
 					Send(b, "OnApplicationQuit");
+			// As the player does when it quits: every object is destroyed (OnDisable/OnDestroy).
+			foreach (GameObject go in s_Objects.ToArray())
+				if (!go.m_Destroyed && go.transform.parent == null)
+					DestroyGameObject(go);
 			PlayerPrefs.Save();
 		}
 
