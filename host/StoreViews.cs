@@ -94,8 +94,6 @@ namespace EvsarixHost
 
 			GameObject totals = SceneKit.Child(ui, "Totals");
 			SceneKit.Set(totals.AddComponent<UICharStoreController>(), "currentCurrencyLabel", SceneKit.Label(totals, "Coins"));
-			GameObject gems = SceneKit.Child(ui, "GemTotals");
-			SceneKit.Set(gems.AddComponent<UIStoreUpgradeController>(), "currentGemLabel", SceneKit.Label(gems, "Gems"));
 
 			GameObject buy = SceneKit.Child(ui, "BuyCharacter");
 			buy.AddComponent<AudioSource>();

@@ -226,16 +226,16 @@ namespace Evsarix.Tests
 		}
 
 		[Theory]
-		[InlineData("12345", true)]
-		[InlineData("FFFFF", true)]
-		[InlineData("00000", true)]
-		public void ReferralCodeChecksumRule(string five, bool valid)
+		[InlineData("12345")]
+		[InlineData("FFFFF")]
+		[InlineData("00000")]
+		public void ReferralCodeChecksumRule(string five)
 		{
 			using var game = new GameHost();
 			ReferralController referral = ReferralController.GetInstance();
 			string code = WithChecksum(five);
-			Assert.Equal(valid, Call<bool>(referral, "verifyReferralCode", code));
-			Assert.Equal(valid, Call<bool>(referral, "verifyReferralCode", code.ToLowerInvariant()));
+			Assert.True(Call<bool>(referral, "verifyReferralCode", code));
+			Assert.True(Call<bool>(referral, "verifyReferralCode", code.ToLowerInvariant()));
 			string wrongSum = code.Substring(0, 1) + ((Convert.ToInt32(code.Substring(1, 1), 16) + 1) % 16).ToString("X") + code.Substring(2);
 			Assert.False(Call<bool>(referral, "verifyReferralCode", wrongSum));
 			Assert.False(Call<bool>(referral, "verifyReferralCode", code.Substring(0, 5)));

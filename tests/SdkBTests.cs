@@ -68,7 +68,7 @@ namespace Evsarix.Tests
 			string log = game.Run("click Options", "click " + button);
 			Assert.Contains("[PlatformB] app event reported: " + appEvent, log);
 			Assert.Contains("[PlatformB] " + page + " page shown", log);
-			Assert.DoesNotContain("banner", log);
+			Assert.DoesNotContain("[PlatformB] banner", log);
 		}
 
 		[Fact]

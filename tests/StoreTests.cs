@@ -40,6 +40,7 @@ namespace Evsarix.Tests
 			Assert.Equal(5000, Data.GetCurrency());
 			Open(game, GuiEvents.GuiEventType.MainMenu);
 			Open(game, GuiEvents.GuiEventType.TapToStart);
+			game.Run("wait 1");
 			Assert.Equal(5, GameController.PowerupMagnet);
 			Assert.Equal(450, StorePowerup.GetMagnetDuration());
 		}
@@ -83,7 +84,7 @@ namespace Evsarix.Tests
 			Data.SetCurrency(400);
 			Open(game, GuiEvents.GuiEventType.Store);
 			string screen = game.Run("click Buy_Ahead1000", "click Upgrade_Boost", "screen");
-			Assert.Contains("NotEnoughCoins", screen.Substring(0, screen.IndexOf('\n', screen.LastIndexOf("== scene"))));
+			Assert.Contains("views on: Store, NotEnoughCoins", screen);
 			Assert.Equal(400, Data.GetCurrency());
 			Assert.Equal(0, Data.GetUtilsAhead1000());
 			Assert.Equal(1, Data.GetPowerupBoost());
@@ -110,6 +111,9 @@ namespace Evsarix.Tests
 			Data.SetCurrency(12000);
 			Data.SetGem(30);
 			ShowCharacter(game, EvsarixHost.Inspector.OwnedCharacter);
+			game.Run("click UpgradeToggle");
+			// An item not owned is switched off when the upgrade panel shows it; once bought it is switched on by hand.
+			Assert.False(Data.GetIsUtilsShieldEquiped());
 			for (int i = 0; i < 6; i++)
 				game.Run("click Upgrade_Shield");
 			Assert.Equal(5, Data.GetUtilsShield());
@@ -117,9 +121,10 @@ namespace Evsarix.Tests
 			Assert.Equal(0, Data.GetGem());
 			Assert.Contains("Shield/Price: Max Lv", game.Screen());
 			game.Run("click Equip_Shield");
-			Assert.False(Data.GetIsUtilsShieldEquiped());
-			game.Run("click Equip_Shield");
 			Assert.True(Data.GetIsUtilsShieldEquiped());
+			Assert.Contains("Equip_Shield/Label: On", game.Screen());
+			game.Run("click Equip_Shield");
+			Assert.False(Data.GetIsUtilsShieldEquiped());
 			game.Run("click Upgrade_Helmet");
 			Assert.True(MenuController.GetInstance().ContainsView(UIViewType.NotEnoughCoins));
 			Assert.Equal(0, Data.GetUtilsHelmet());
@@ -217,13 +222,13 @@ namespace Evsarix.Tests
 		public void SelectingAnOwnedCharacterMakesItTheRunsCharacter()
 		{
 			using var game = new GameHost();
-			Data.SetCharacterUnlocked("Puppy_2", true);
-			ShowCharacter(game, "Puppy_3");
-			Assert.Equal(EvsarixHost.Inspector.OwnedCharacter, Data.GetCurrentCharacter());
+			Data.SetCharacterUnlocked("Puppy_3", true);
 			ShowCharacter(game, "Puppy_2");
-			Assert.Equal("Puppy_2", Data.GetCurrentCharacter());
+			Assert.Equal(EvsarixHost.Inspector.OwnedCharacter, Data.GetCurrentCharacter());
+			game.Run("click Next");
+			Assert.Equal("Puppy_3", Data.GetCurrentCharacter());
 			Open(game, GuiEvents.GuiEventType.BackMenuFromCharacterStore);
-			Assert.Equal("Puppy_2", GameController.GetInstance().playerController.playerCharacter);
+			Assert.Equal("Puppy_3", GameController.GetInstance().playerController.playerCharacter);
 		}
 
 		[Fact]
@@ -260,7 +265,7 @@ namespace Evsarix.Tests
 		public void RestoreAtStartGrantsNothingAndAProductTheStoreDeliversIsGranted()
 		{
 			using var game = new GameHost();
-			Assert.Contains("OnProductRestoreComplete", game.Log.ToString());
+			Assert.Contains("restore: nothing was bought", game.Log.ToString());
 			Assert.Equal(0, Data.GetCurrency());
 			StandIns.EvsarixA.PlatformA.DeliverProductMessage("Coins", 10000, "");
 			StandIns.EvsarixA.PlatformA.DeliverProductMessage("Gem", 50, "");
@@ -276,14 +281,16 @@ namespace Evsarix.Tests
 		{
 			using var game = new GameHost();
 			Data.SetEnergy(0);
+			Data.SetEnergyChargeStartTime(System.DateTime.Now.ToString());
 			Data.SetCurrency(600);
 			string screen = Open(game, GuiEvents.GuiEventType.TapToStart);
 			Assert.True(MenuController.GetInstance().ContainsView(UIViewType.AddEnergy));
 			Assert.DoesNotContain("Energy1/Label", screen);
-			game.Run("click BuyEnergy");
+			Assert.Contains("5 Energy!", game.Run("click BuyEnergy", "screen"));
 			Assert.Equal(5, Data.GetEnergy());
 			Assert.Equal(100, Data.GetCurrency());
 			Assert.False(MenuController.GetInstance().ContainsView(UIViewType.AddEnergy));
+			game.Run("click PopUp/Close");
 
 			Data.SetEnergy(0);
 			Open(game, GuiEvents.GuiEventType.AddEnergy);
