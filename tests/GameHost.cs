@@ -37,9 +37,10 @@ namespace Evsarix.Tests
 			return Log.GetStringBuilder().ToString(from, Log.GetStringBuilder().Length - from);
 		}
 
+		// The screen alone, without what background servers print meanwhile.
 		public string Screen()
 		{
-			return Run("screen");
+			return Session.Screen();
 		}
 
 		// Quits and starts the game again on the same data folder, as a player who reopens it.

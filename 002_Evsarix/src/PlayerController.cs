@@ -548,6 +548,11 @@ public class PlayerController : MonoBehaviour
         InputController.InputEvent -= InputEvent;
     }
 
+    void OnDestroy()
+    {
+        UnHook();
+    }
+
     /// <summary>
     /// Always passes this as the player, whatever is given in player.
     /// </summary>
