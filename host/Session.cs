@@ -63,6 +63,14 @@ namespace EvsarixHost
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 					break;
+				case "hold": {
+					string[] parts = rest.Split(' ');
+					var key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[0], true);
+					Input.HoldKey(key);
+					HeadlessEngine.RunFor(float.Parse(parts[1], CultureInfo.InvariantCulture));
+					Input.ReleaseKey(key);
+					break;
+				}
 				case "swipe":
 					Swipe(rest);
 					break;

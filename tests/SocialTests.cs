@@ -188,6 +188,8 @@ namespace Evsarix.Tests
 				Assert.Equal(999999 + 100, data.GetCurrency());
 				Assert.Equal(999 + 5, data.GetGem());
 				Assert.Contains("[LogController] hello", log);
+				game.Run("hold Menu 1.5");
+				Assert.Contains("LogDisplay/Log: ", game.Screen());
 				Assert.Contains(HeadlessEngine.SceneObjects(), go => go.name == "Suggestion(Clone)" && go.GetComponent<LogSuggestionButton>().label.text == "add coins ");
 			} finally {
 				// The console's grant at every game start is a handler of a static event: it would outlive this game in the test process.

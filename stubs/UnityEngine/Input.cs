@@ -28,6 +28,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_Holding = new HashSet<KeyCode>();  // kept down by the host until released
 		static Touch[] s_Touches = new Touch[0];
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
@@ -60,12 +61,25 @@ namespace UnityEngine
 			s_Pressed.Clear();
 		}
 
+		// The key goes down at the next frame and stays down until ReleaseKey.
+		public static void HoldKey(KeyCode key)
+		{
+			s_Pressed.Add(key);
+			s_Holding.Add(key);
+		}
+
+		public static void ReleaseKey(KeyCode key)
+		{
+			s_Holding.Remove(key);
+		}
+
 		internal static void EndFrame()
 		{
 			s_Up.Clear();
 			s_Up.UnionWith(s_Held);
+			s_Up.ExceptWith(s_Holding);
 			s_Down.Clear();
-			s_Held.Clear();
+			s_Held.IntersectWith(s_Holding);
 		}
 
 		internal static void ResetState()
@@ -74,6 +88,7 @@ namespace UnityEngine
 			s_Down.Clear();
 			s_Held.Clear();
 			s_Up.Clear();
+			s_Holding.Clear();
 			s_Touches = new Touch[0];
 			acceleration = default(Vector3);
 		}
