@@ -68,6 +68,17 @@ namespace EvsarixHost
 			return info;
 		}
 
+		// The store's side of this build: the packs and the IAP-priced characters, as the billing
+		// service sells them (what each gives is what PurchaseController grants for its product).
+		public static void SellPackages()
+		{
+			GameCharSceneInfo info = SceneInfo();
+			foreach (ConsumablePackageMapping pack in info.consumablePackageMappings)
+				StandIns.EvsarixA.PlatformA.Sell(pack.packageName, pack.priceWithCurrency, pack.type == CurrencyType.Coin ? "Coins" : "Gem", pack.quantity);
+			foreach (CharPricingInfo character in info.charPricing.FindAll(c => c.currencyType == CurrencyType.IAP))
+				StandIns.EvsarixA.PlatformA.Sell(character.productId, "$" + character.iapPricing, character.productId, 1);
+		}
+
 		static CharPricingInfo Character(string name, CurrencyType currency, int price, string gems = "0", string iapIndex = "", string productId = "", string iap = "")
 		{
 			var upgrades = new List<UpgradeMapping>();

@@ -29,6 +29,7 @@ namespace EvsarixHost
 			Directory.CreateDirectory(dataFolder);
 			HeadlessEngine.DataFolder = Path.GetFullPath(dataFolder);
 			StandIns.EvsarixA.PlatformA.Register();
+			Inspector.SellPackages();
 			StandIns.EvsarixB.PlatformB.Register();
 			Scenes.DebugConsole = debugConsole;
 			Scenes.RegisterAll();

@@ -59,7 +59,7 @@ namespace Evsarix.Tests
 			game.Run("click Add Callback", "click Query ProductPackages", "click Query Products");
 			string box = game.Screen();
 			Assert.Contains("method:OnProductPackagesQueryComplete", box);
-			Assert.Contains("coins1000", box);
+			Assert.Contains("coinpack1", box);
 			Assert.Contains("method:OnProductsQueryComplete", box);
 		}
 
@@ -282,7 +282,7 @@ namespace Evsarix.Tests
 			PurchaseController.GetInstance().purchaseCharacter(Puppy10);
 			game.Run("wait 0.5");
 			string log = game.Log.ToString();
-			Assert.Contains("purchase " + Scenes.BundleId + ".puppy10: no such package", log);
+			Assert.Contains("purchase " + Scenes.BundleId + ".puppy10: no payment can be made on this machine", log);
 			Assert.Contains("Purchase Failed: " + Scenes.BundleId + ".puppy10", log);
 			Assert.False(PlayerData.getCharacterUnlocked(Puppy10));
 		}
@@ -290,8 +290,9 @@ namespace Evsarix.Tests
 		// A billing service that takes the payment: completes the purchase and delivers what was bought.
 		class PaidStore
 		{
-			readonly string group;
-			public PaidStore(string group) { this.group = group; }
+			readonly string group, productId;
+			readonly int quantity;
+			public PaidStore(string group, string productId = null, int quantity = 1) { this.group = group; this.productId = productId; this.quantity = quantity; }
 
 			public void purchaseWithPackageId(string packageId)
 			{
@@ -300,7 +301,7 @@ namespace Evsarix.Tests
 					{ "type", "callback" }, { "method", "onProductPurchaseComplete" }, { "objectGroupId", group },
 					{ "handler", "Evsarix.VirtualStore.VirtualStoreUnityMessageHandler" }, { "params", new Hashtable { { "productPackage", package } } },
 				})));
-				PlatformA.DeliverProductMessage(packageId, 1, "paid");
+				PlatformA.DeliverProductMessage(productId ?? packageId, quantity, "paid");
 			}
 		}
 
@@ -318,14 +319,16 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
-		public void ProductMessageOfCoinsAddsThemToTheBalance()
+		public void PaidCoinPackAddsItsCoins()
 		{
 			using var game = new GameHost();
 			game.Run("wait 1");
+			string group = LastGroup(game.Log.ToString(), "ProductPurchaseStatusCallbackCallbackProxy");
+			AndroidJavaObject.Register(VirtualStore.VirtualStore.VirtualStoreBridgeClass, new PaidStore(group, "Coins", 10000));
 			int before = GameDataManager.GetInstance().GetCurrency();
-			PlatformA.DeliverProductMessage("Coins", 500, "a gift");
+			PurchaseController.PurchaseInAppProduct("coinpack1");
 			game.Run("wait 0.5");
-			Assert.Equal(before + 500, GameDataManager.GetInstance().GetCurrency());
+			Assert.Equal(before + 10000, GameDataManager.GetInstance().GetCurrency());
 		}
 
 		[Fact]

@@ -252,7 +252,7 @@ namespace Evsarix.Tests
 				ShowCharacter(game, item);
 				log = game.Run("click BuyCharacter", "wait 1");
 			} else {
-				Open(game, GuiEvents.GuiEventType.IAP);
+				Assert.Contains("Pack1/Price: $0.99", Open(game, GuiEvents.GuiEventType.IAP));
 				log = game.Run("click Pack1", "wait 1");
 			}
 			Assert.Contains("Purchase Failed", log);

@@ -39,6 +39,7 @@ public class IAPBtn : MonoBehaviour {
 	void Start () {
 		heyzapController.FetchHeyzapAds();
 		heyzapController.FetchHeyzapIncentivizedAds();
+		onPriceUpdated();
 	}
 	
 	void OnDestroy(){

@@ -74,6 +74,15 @@ namespace StandIns.EvsarixA
 		}
 
 		/// <summary>
+		/// Puts a package in the store's catalogue: its id, price text, and the product and quantity
+		/// it gives.
+		/// </summary>
+		public static void Sell(string packageId, string price, string productId, int quantity)
+		{
+			Store.Sell(packageId, price, productId, quantity);
+		}
+
+		/// <summary>
 		/// Delivers a product message (the store granting quantity of a product, with a text) to the
 		/// IProductMessageCallback listeners.
 		/// </summary>

@@ -1,4 +1,4 @@
-// Stands in for the Evsarix SDK A's store bridge (virtualstore.VirtualStoreBridge): a small catalogue, and billing that takes no payment
+// Stands in for the Evsarix SDK A's store bridge (virtualstore.VirtualStoreBridge): the app's catalogue, and billing that takes no payment
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +6,9 @@ using System.Linq;
 namespace StandIns.EvsarixA
 {
 	/// <summary>
-	/// The catalogue is two consumable packages. No payment can be made on this machine: every
-	/// purchase fails, restore and the subscription check find nothing bought.
+	/// The catalogue holds the packages the app sells (as set up for it on the store's side, see
+	/// PlatformA.Sell). No payment can be made on this machine: every purchase fails, restore and
+	/// the subscription check find nothing bought.
 	/// </summary>
 	public class VirtualStoreBridge
 	{
@@ -22,10 +23,13 @@ namespace StandIns.EvsarixA
 			public int Quantity;
 		}
 
-		readonly List<Package> packages = new List<Package> {
-			new Package { PackageId = "coins1000", Name = "1000 Coins", Price = "0.99", ProductId = "Coins", Quantity = 1000 },
-			new Package { PackageId = "gems10", Name = "10 Gems", Price = "0.99", ProductId = "Gem", Quantity = 10 },
-		};
+		readonly List<Package> packages = new List<Package>();
+
+		internal void Sell(string packageId, string price, string productId, int quantity)
+		{
+			packages.RemoveAll(p => p.PackageId == packageId);
+			packages.Add(new Package { PackageId = packageId, Name = quantity + " " + productId, Price = price, ProductId = productId, Quantity = quantity });
+		}
 
 		public void purchaseWithPackageId(string packageId)
 		{
