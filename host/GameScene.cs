@@ -518,7 +518,8 @@ namespace EvsarixHost
 	}
 
 	// What the 3D view would show a player: the cell the runner is on, how far along, and the cells
-	// ahead (a turn with the way it leads), written into the HUD's "Road" label.
+	// ahead (a turn with the way the road goes on, a power-up or stamina over it), written into the HUD's
+	// "Road" label.
 	public class RoadSight : MonoBehaviour
 	{
 		UILabel label;
@@ -543,9 +544,10 @@ namespace EvsarixHost
 
 		static string Describe(RoadCell cell)
 		{
+			string pickup = cell.powerupType != PowerupsController.PowerupType.NONE ? "+" + cell.powerupType : cell.staminaObject != null ? "+Stamina" : "";
 			if (cell.type == RoadCell.cellType.L_Tile || cell.type == RoadCell.cellType.T_Tile)
-				return cell.type + "(" + cell.direction + "->" + cell.exitDirection + ")";
-			return cell.type.ToString();
+				return cell.type + "(" + (cell.exitDirection == RoadCell.TurnRight(cell.direction) ? "right" : "left") + ")" + pickup;
+			return cell.type + pickup;
 		}
 	}
 }

@@ -75,6 +75,10 @@ namespace EvsarixHost
 				case "swipe":
 					Swipe(rest);
 					break;
+				case "tilt":
+					// The device's sideways tilt (acceleration x; 0.15 or more is a full lean right), kept until the next tilt.
+					Input.acceleration = new Vector3(float.Parse(rest, CultureInfo.InvariantCulture), 0f, 0f);
+					break;
 				case "slide": {
 					int cut = rest.LastIndexOf(' ');
 					Find(rest.Substring(0, cut)).GetComponent<UISlider>().Set(float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture));

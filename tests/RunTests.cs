@@ -19,17 +19,29 @@ namespace Evsarix.Tests
 			if (!tutorials)
 				Data.SetCurrentRoadTutorialProgress(5);
 			UnityEngine.Random.InitState(seed);
+			tilt = "0";
 			game.Run("click TapToStart", "wait 1");
 			Assert.Equal(GameController.gameState.playing, Game.currentGameState);
 		}
 
-		// Plays as a player watching the road would: jumps gaps and obstacles, slides under bars and
-		// turns at corners and forks, until the time is up or the run stops.
+		// Plays as a player watching the road would: jumps gaps and obstacles, slides under bars, turns
+		// at corners and forks, leans away from the hole of a half tile and jumps to take a power-up
+		// (the jump peaks 0.4 of a cell after the swipe), until the time is up or the run stops.
 		static void Steer(GameHost game, float seconds)
 		{
 			for (float start = Time.time; Time.time - start < seconds && Game.currentGameState == GameController.gameState.playing;) {
 				RoadCell cell = Player.currentCell;
 				float p = Player.cellProgress;
+				RoadCell next = cell.getNext(Player.pendingDirection);
+				if (next != null && next.powerupType != PowerupsController.PowerupType.NONE && p > 0.6f) {
+					game.Run("wait " + ((1.05f - p) / Player.playerSpeed).ToString(System.Globalization.CultureInfo.InvariantCulture), "swipe up");
+					continue;
+				}
+				RoadCell seen = p > 0.7f && next != null ? next : cell;
+				string type = seen.type.ToString();
+				string lean = !type.StartsWith("I_Tile_Half") ? "0" : (type.Contains("Both") ? seen != cell || p < 0.3f : type.EndsWith("_L")) ? "0.15" : "-0.15";
+				if (lean != tilt)
+					game.Run("tilt " + (tilt = lean));
 				string command = "wait 0.1";
 				switch (cell.type) {
 				case RoadCell.cellType.I_Tile_Jump:
@@ -46,12 +58,14 @@ namespace Evsarix.Tests
 				case RoadCell.cellType.L_Tile:
 				case RoadCell.cellType.T_Tile:
 					if (p < 0.45f && Player.pendingDirection == Player.currentDirection)
-						command = cell.exitDirection == RoadCell.TurnLeft(cell.direction) ? "key LeftArrow" : "key RightArrow";
+						command = cell.exitDirection == RoadCell.TurnRight(cell.direction) ? "key RightArrow" : "key LeftArrow";
 					break;
 				}
 				game.Run(command);
 			}
 		}
+
+		static string tilt = "0";
 
 		static string Line(string screen, string label)
 		{
@@ -104,6 +118,36 @@ namespace Evsarix.Tests
 			Assert.Equal(GameController.gameState.playing, Game.currentGameState);
 			Assert.NotEqual(RoadCell.cellDirection.north, Player.currentDirection);
 			Assert.True(Player.distanceTravelled > 180);
+		}
+
+		[Fact]
+		public void LeaningAwayFromTheHoleOfAHalfTilePassesItWithoutAStumble()
+		{
+			using var game = new GameHost();
+			Start(game, tutorials: false);
+			int halfTiles = 0, stumbles = 0;
+			RoadCell last = null;
+			PlayerController.PlayerEventHandler count = (type, player) => {
+				if (type == PlayerController.playerEventType.playerStumbled) stumbles++;
+				if (player.currentCell != last && (last = player.currentCell).type.ToString().StartsWith("I_Tile_Half")) halfTiles++;
+			};
+			PlayerController.PlayerEvent += count;
+			Steer(game, 40f);
+			PlayerController.PlayerEvent -= count;
+			Assert.Equal(GameController.gameState.playing, Game.currentGameState);
+			Assert.True(halfTiles > 0);
+			Assert.Equal(0, stumbles);
+		}
+
+		[Fact]
+		public void APowerupOverTheRoadIsTakenByAJumpThatPeaksUnderIt()
+		{
+			using var game = new GameHost();
+			Data.UpdatePowerupMagnet(1);
+			GlobalSettings.GetInstance().powerupAppearChance = 1f;
+			Start(game, tutorials: false);
+			Steer(game, 20f);
+			Assert.Contains("event: Power Up Collected", game.Log.ToString());
 		}
 
 		[Fact]
@@ -240,8 +284,8 @@ namespace Evsarix.Tests
 		[Fact]
 		public void PowerupsPickedUpStartTheirEffectsAndTimers()
 		{
-			// Power-ups float above the road: only a jump peaking within a frame or two of a cell's middle
-			// reaches one, which no typed command can time, so the pick-up goes through the game's own call.
+			// Each kind's effect and timer, through the pick-up call that a jump under it makes (see
+			// APowerupOverTheRoadIsTakenByAJumpThatPeaksUnderIt).
 			using var game = new GameHost();
 			Start(game);
 			PowerupsController powerups = PowerupsController.GetInstance();
