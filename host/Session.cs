@@ -24,6 +24,7 @@ namespace EvsarixHost
 		{
 			HeadlessEngine.Reset();
 			EtceteraAndroid.pendingAlert = null;
+			Heyzap.HeyzapAds.Fill = false;
 			if (language != null)
 				Application.systemLanguage = Enum.TryParse(language, true, out SystemLanguage system) ? system : SystemLanguage.Unknown;
 			Directory.CreateDirectory(dataFolder);

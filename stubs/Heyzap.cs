@@ -1,4 +1,4 @@
-// Stands in for the Heyzap ad network SDK: no ad ever fills, so fetches and shows end in their failed state
+// Stands in for the Heyzap ad network SDK: no ad fills (fetches and shows end in their failed state) unless HeyzapAds.Fill is set
 using System;
 using UnityEngine;
 
@@ -24,19 +24,31 @@ namespace Heyzap
 
 		public void Fetch()
 		{
-			Debug.Log("Heyzap: no " + kind + " ad to fetch (no fill)");
-			answer("fetch_failed");
+			Debug.Log("Heyzap: " + kind + " ad fetch: " + (HeyzapAds.Fill ? "a blank ad" : "no fill"));
+			answer(HeyzapAds.Fill ? "available" : "fetch_failed");
 		}
 
 		public bool IsAvailable()
 		{
-			return false;
+			return HeyzapAds.Fill;
 		}
 
 		public void Show()
 		{
-			Debug.Log("Heyzap: no " + kind + " ad to show");
-			answer("failed");
+			if (!HeyzapAds.Fill)
+			{
+				Debug.Log("Heyzap: no " + kind + " ad to show");
+				answer("failed");
+				return;
+			}
+			// A blank ad, watched to its end at once.
+			Debug.Log("Heyzap: " + kind + " ad shown");
+			answer("show");
+			if (kind == "incentivized")
+			{
+				answer("incentivized_result_complete");
+			}
+			answer("hide");
 		}
 
 		void answer(string state)
@@ -52,6 +64,11 @@ namespace Heyzap
 
 	public static class HeyzapAds
 	{
+		/// <summary>
+		/// Whether the network has ads to give (false: no fill).
+		/// </summary>
+		public static bool Fill;
+
 		public static readonly HZAdType Interstitial = new HZAdType("interstitial");
 		public static readonly HZAdType Incentivized = new HZAdType("incentivized");
 	}

@@ -105,6 +105,17 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
+		public void FreeCoinsFromACompletedAdAreGranted()
+		{
+			using var game = new GameHost();
+			Heyzap.HeyzapAds.Fill = true;
+			Open(game, GuiEvents.GuiEventType.IAP);
+			string log = game.Run("click FreeCoins", "wait 1");
+			Assert.Contains("HeyzapController: incentivized incentivized_result_complete", log);
+			Assert.Equal(900, Data.GetCurrency());
+		}
+
+		[Fact]
 		public void ShieldHelmetAndBootsAreBoughtUpgradedToTheMaximumAndEquipped()
 		{
 			using var game = new GameHost();
