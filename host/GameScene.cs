@@ -52,12 +52,15 @@ namespace EvsarixHost
 
 			GameObject audio = kit.Root("AudioController");
 			audio.AddComponent<AudioSource>();
-			SceneKit.Set(audio.AddComponent<AudioController>(), "titleMusic", "bgm_title", "charShopMusic", "bgm_shop");
+			AudioSource secondTrack = SceneKit.Child(audio, "SecondTrack").AddComponent<AudioSource>();
+			SceneKit.Set(audio.AddComponent<AudioController>(), "titleMusic", "bgm_title", "charShopMusic", "bgm_shop", "secondAudioTrack", secondTrack);
 
 			if (!HasComponent<EnergyController>())
 				kit.Root("EnergyController").AddComponent<EnergyController>();
 
 			coins.gameController = BuildGame(kit, chaser, floor, uiCamera);
+			// Under the GameController, which otherwise adds an AudioController of its own.
+			audio.transform.parent = coins.gameController.transform;
 		}
 
 		// ----- the road -----

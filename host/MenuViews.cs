@@ -267,9 +267,6 @@ namespace EvsarixHost
 			if (audio == null)
 				return;
 			musicVolume.musicPlayer = audio.audio;
-			// The music slider also turns the second track; until the run's area gives the AudioController one, it gets its own.
-			if (audio.secondAudioTrack == null)
-				audio.secondAudioTrack = audio.gameObject.AddComponent<AudioSource>();
 		}
 	}
 }
