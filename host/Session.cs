@@ -177,8 +177,8 @@ namespace EvsarixHost
 			}
 			text.AppendLine("== scene " + HeadlessEngine.LoadedScene + "; views on: " + (views.Count > 0 ? string.Join(", ", views) : "none"));
 			// What `click` can press: the active objects with an OnClick handler.
-			var buttons = HeadlessEngine.SceneObjects().Where(go => go.activeInHierarchy && go.GetComponents<Component>().Any(c => c is MonoBehaviour && ((MonoBehaviour)c).enabled &&
-				c.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null));
+			var buttons = HeadlessEngine.SceneObjects().Where(go => go.activeInHierarchy &&
+				go.GetComponents<Component>().Any(c => HeadlessEngine.HasMessage(c, "OnClick") && ((MonoBehaviour)c).enabled));
 			text.AppendLine("buttons: " + string.Join(", ", buttons.Select(LabelPath)));
 			if (EtceteraAndroid.pendingAlert != null)
 				text.AppendLine("alert: " + EtceteraAndroid.pendingAlert[0] + " / " + EtceteraAndroid.pendingAlert[1] + " [" + string.Join("] [", EtceteraAndroid.pendingAlert.Skip(2)) + "]");

@@ -19,7 +19,6 @@ namespace Evsarix.Tests
 			if (!tutorials)
 				Data.SetCurrentRoadTutorialProgress(5);
 			UnityEngine.Random.InitState(seed);
-			tilt = "0";
 			game.Run("click TapToStart", "wait 1");
 			Assert.Equal(GameController.gameState.playing, Game.currentGameState);
 		}
@@ -39,9 +38,11 @@ namespace Evsarix.Tests
 				}
 				RoadCell seen = p > 0.7f && next != null ? next : cell;
 				string type = seen.type.ToString();
-				string lean = !type.StartsWith("I_Tile_Half") ? "0" : (type.Contains("Both") ? seen != cell || p < 0.3f : type.EndsWith("_L")) ? "0.15" : "-0.15";
-				if (lean != tilt)
-					game.Run("tilt " + (tilt = lean));
+				// A Both tile has its hole on the left, then on the right; the others on their side's name.
+				bool holeOnLeft = type.Contains("Both") ? seen != cell || p < 0.3f : type.EndsWith("_L");
+				float lean = !type.StartsWith("I_Tile_Half") ? 0f : holeOnLeft ? 0.15f : -0.15f;
+				if (lean != Input.acceleration.x)
+					game.Run("tilt " + lean.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				string command = "wait 0.1";
 				switch (cell.type) {
 				case RoadCell.cellType.I_Tile_Jump:
@@ -64,8 +65,6 @@ namespace Evsarix.Tests
 				game.Run(command);
 			}
 		}
-
-		static string tilt = "0";
 
 		static string Line(string screen, string label)
 		{

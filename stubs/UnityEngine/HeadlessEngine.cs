@@ -427,6 +427,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Whether SendMessage of that name (no parameter or one) reaches the script: what the host's screen lists as a button.
+		public static bool HasMessage(Component c, string name)
+		{
+			return c is MonoBehaviour && (FindMethod(c.GetType(), name, 0) ?? FindMethod(c.GetType(), name, 1)) != null;
+		}
+
 		// SendMessage's receiver side.
 		internal static bool CallByName(Component c, string name, bool hasValue, object value)
 		{
