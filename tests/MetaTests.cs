@@ -251,13 +251,20 @@ namespace Evsarix.Tests
 		public void StatsShowTotalsAndRecordsAfterRuns()
 		{
 			using var game = new GameHost();
-			game.Run("click TapToStart");
-			RunToGameOver(game);
-			int distance = Data.GetLongestRun();
-			Assert.True(distance > 0);
-			string screen = game.Run("click BackMenuFromGameOver", "click Stats", "wait 4", "screen");
-			Assert.Contains("StatsDisplay/LongestRun: " + distance + "m", screen);
-			Assert.Contains("StatsDisplay/TotalGames: " + Data.GetTotalGames(), screen);
+			int distance = 0, coins = 0;
+			// Each run that ends is counted once: the next start adds nothing again.
+			for (int run = 0; run < 2; run++) {
+				game.Run("click TapToStart");
+				string over = RunToGameOver(game);
+				distance += int.Parse(over.Split("RunStats/Distance: ")[1].Split('\n')[0].TrimEnd('m', '\r'));
+				coins += int.Parse(over.Split("RunStats/Coins: ")[1].Split('\n')[0].Trim());
+				game.Run("click BackMenuFromGameOver");
+			}
+			string screen = game.Run("click Stats", "wait 4", "screen");
+			Assert.Contains("StatsDisplay/LongestRun: " + Data.GetLongestRun() + "m", screen);
+			Assert.Contains("StatsDisplay/TotalGames: 2\n", screen.Replace("\r", ""));
+			Assert.Contains("StatsDisplay/TotalDistance: " + distance + "m", screen);
+			Assert.Contains("StatsDisplay/TotalCoins: " + coins + "\n", screen.Replace("\r", ""));
 			Assert.Contains("StatsDisplay/HighestScore: " + Data.GetHighestScore().ToString("D8"), screen);
 			Assert.Contains("StatsDisplay/AvailableCoins: " + Data.GetCurrency().ToString("D6"), screen);
 		}

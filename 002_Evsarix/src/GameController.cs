@@ -1460,7 +1460,6 @@ public class GameController : MonoBehaviour
             OnPrepareRun();
         }
         UpdateSnapshotPowerups();
-        updateStats();
         roadTutorialController.SaveTutorialsDone();
 
         playerController.reset();
