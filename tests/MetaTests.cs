@@ -59,9 +59,10 @@ namespace Evsarix.Tests
 			Assert.Equal(2, GameController.GetInstance().currentMultiplier);
 			string hud = game.Screen();
 			Assert.True(hud.Contains("Status/Multiplier: x2"), hud);
-			Assert.Equal(2 + 1, Data.GetGem());	// the reward, and the gem every game start gives
+			Assert.Equal(2, Data.GetGem());
 			string report = RunToGameOver(game);
-			Assert.Contains("MissionClear/Reward: +02", report);
+			game.Run("wait 0.25");
+			Assert.Contains("MissionClear/Reward: +03", game.Screen());	// the reward, and the gem every game gives
 			Assert.Matches("views on: [^\n]*MissionClear", report);
 			Assert.Contains("ReportRow(Clone)/Name: All Prepped", report);
 			Assert.Contains("NextMission/Name: Amateur Jogger", report);
@@ -288,6 +289,7 @@ namespace Evsarix.Tests
 		public void ReviewIsAskedAfterEnoughGamesOnceItsTimeHasCome()
 		{
 			using var game = new GameHost();
+			Data.UpdateTotalGames(2);
 			game.Run("click TapToStart");
 			RunToGameOver(game);
 			Assert.DoesNotContain("review prompt", game.Log.ToString());

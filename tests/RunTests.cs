@@ -159,6 +159,7 @@ namespace Evsarix.Tests
 			string screen = game.Screen();
 			Assert.Contains("views on: GameOver", screen);
 			Assert.False(string.IsNullOrEmpty(Line(screen, "GameOver/DeathReason")));
+			Assert.Equal("Multiplier: 01x", Line(screen, "GameOver/Multiplier"));
 			int score = Number(screen, "RunStats/Score");
 			Assert.True(score > 0);
 			Assert.Equal(score, Data.GetHighestScore());

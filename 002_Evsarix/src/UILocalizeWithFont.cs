@@ -2,14 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// Sets its UILabel to the text of key in the current language, and to that language's font
-/// when LocalizedFontSettings names one. It localizes when it starts and whenever it is enabled
-/// again; callers that change key call Localize() themselves.
+/// when LocalizedFontSettings names one. It localizes when it starts, unless a caller has done so
+/// already, and whenever it is enabled again; callers that change key call Localize() themselves.
 /// </summary>
 public class UILocalizeWithFont : MonoBehaviour
 {
 	public string key;
 
 	private bool started = false;
+	private bool localized = false;
 
 	void OnEnable()
 	{
@@ -22,7 +23,10 @@ public class UILocalizeWithFont : MonoBehaviour
 	void Start()
 	{
 		started = true;
-		Localize();
+		if (!localized)
+		{
+			Localize();
+		}
 	}
 
 	public void Localize()
@@ -34,6 +38,7 @@ public class UILocalizeWithFont : MonoBehaviour
 		}
 		Localization localization = Localization.instance;
 		label.text = localization.Get(key);
+		localized = true;
 
 		UIFont font;
 		string language = localization.currentLanguage;
