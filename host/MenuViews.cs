@@ -78,8 +78,8 @@ namespace EvsarixHost
 			return SceneKit.Prefab(name, go => go.AddComponent<UIFont>()).GetComponent<UIFont>();
 		}
 
-		// A label whose text is the key's text in the current language.
-		static UILabel Text(GameObject parent, string name, string key)
+		// A label whose text is the key's text in the current language (the scene's captions).
+		public static UILabel Text(GameObject parent, string name, string key)
 		{
 			UILabel label = SceneKit.Label(parent, name, key);
 			label.font = mainFont;

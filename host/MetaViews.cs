@@ -28,9 +28,9 @@ namespace EvsarixHost
 			for (int i = 0; i < counters.Length; i++)
 				counters[i] = SceneKit.Label(energy, "Counter" + (i + 1), "*").gameObject;
 			GameObject full = SceneKit.Child(energy, "EnergyFull");
-			SceneKit.Label(full, "Label", "Energy full");
+			MenuViews.Text(full, "Label", "Energy full");
 			GameObject buy = Views.GuiButton(energy, "AddEnergy", GuiEvents.GuiEventType.AddEnergy);
-			SceneKit.Label(buy, "Label", "Add energy");
+			MenuViews.Text(buy, "Label", "Add energy");
 			SceneKit.Set(energy.AddComponent<EnergyViewController>(), "energyBtn", full, "timer", SceneKit.Label(energy, "Timer"),
 				"buyBtn", buy, "counters", counters);
 		}
@@ -51,7 +51,7 @@ namespace EvsarixHost
 			GameObject row = MissionRow("MissionRow");
 
 			GameObject list = Views.Panel(UIViewType.Mission);
-			SceneKit.Label(list, "Title", "Missions");
+			MenuViews.Text(list, "Title", "Missions");
 			UIDraggableCamera listCamera = SceneKit.Child(list, "ScrollCamera").AddComponent<UIDraggableCamera>();
 			GameObject page = SceneKit.Child(list, "Missions");
 			SceneKit.Set(list.AddComponent<MissionsViewController>(), "missionBtnList", new List<GameObject>(), "go_MissionBtn", row,
@@ -69,7 +69,7 @@ namespace EvsarixHost
 
 			// The mission clear view over the report: the gems the missions of the run gave, counted in.
 			GameObject clearView = Views.Panel(UIViewType.MissionClear);
-			SceneKit.Label(clearView, "Title", "Mission Clear");
+			MenuViews.Text(clearView, "Title", "Mission Clear");
 			GameObject clear = SceneKit.Child(controllers, "MissionClearController");
 			SceneKit.Set(clear.AddComponent<MissionClearController>(), "clearTween", new UITweener[0], "clearTweenInterval", 0.5f,
 				"addGemInterval", 0.3f, "rewardLabel", SceneKit.Label(clearView, "Reward"), "gemLabel", SceneKit.Label(clearView, "Gems"));
@@ -107,7 +107,7 @@ namespace EvsarixHost
 		static UISprite Mark(GameObject parent, string name, string text, bool active = true)
 		{
 			UISprite sprite = SceneKit.Child(parent, name, active).AddComponent<UISprite>();
-			SceneKit.Label(sprite.gameObject, "Label", text);
+			MenuViews.Text(sprite.gameObject, "Label", text);
 			return sprite;
 		}
 
@@ -127,7 +127,7 @@ namespace EvsarixHost
 		static void DailyBonus(GameObject controllers)
 		{
 			GameObject view = Views.Panel(UIViewType.DailyBonus);
-			SceneKit.Label(view, "Title", "Daily Bonus");
+			MenuViews.Text(view, "Title", "Daily Bonus");
 			GameObject bonus = SceneKit.Child(controllers, "DailyBonusController");
 			OnTween(view, bonus, "finishedUIMoveIn");
 
@@ -135,7 +135,7 @@ namespace EvsarixHost
 			var stamps = new DialogInfo[3];
 			for (int i = 0; i < stamps.Length; i++) {
 				GameObject stamp = SceneKit.Child(view, "Stamp" + (i + 1));
-				SceneKit.Label(stamp, "Label", "Stamp " + (i + 1));
+				MenuViews.Text(stamp, "Label", "Stamp " + (i + 1));
 				stamp.AddComponent<TweenScale>().enabled = false;
 				stamps[i] = SceneKit.Set(stamp.AddComponent<DialogInfo>(), "uib_Display", SceneKit.Child(stamp, "Display").AddComponent<UIButtonTween>(),
 					"uib_Hide", Callback(stamp, "Hide", bonus, hidden[i]));
@@ -148,7 +148,7 @@ namespace EvsarixHost
 			GameObject coin = SceneKit.Child(view, "Coin");
 			coin.AddComponent<UISprite>();
 			Views.GuiButton(view, "Confirm", GuiEvents.GuiEventType.MainMenu);
-			SceneKit.Label(view.transform.Find("Confirm").gameObject, "Label", "OK");
+			MenuViews.Text(view.transform.Find("Confirm").gameObject, "Label", "OK");
 
 			SceneKit.Set(bonus.AddComponent<DailyBonusController>(), "dialogInfo_Stamp", stamps,
 				"uis_bonusIcon", gift.AddComponent<UISprite>(), "uis_bonusCharacter", SceneKit.Child(view, "BonusCharacter").AddComponent<UISprite>(),
@@ -157,7 +157,7 @@ namespace EvsarixHost
 				"ps_smoke", treasure.AddComponent<ParticleSystem>(), "bonusGiftIconName", new string[0], "bonusGiftEquipName", new string[0],
 				"uiLabel_IncreaseItem", prize, "uibt_IncreaseItem", Callback(prize.gameObject, "Show", bonus, "getBonusGiftTweeningFinish"),
 				"uibt_GiftIcon", gift.AddComponent<UIButtonTween>(), "go_GiftIcon", gift, "go_confirmButton", view.transform.Find("Confirm").gameObject,
-				"go_describeLabel", SceneKit.Label(view, "Describe", "Collect a stamp a day: three stamps open the treasure.").gameObject,
+				"go_describeLabel", MenuViews.Text(view, "Describe", "daily_bonus_desc").gameObject,
 				"uibt_IncreaseCoin", SceneKit.Child(view, "IncreaseCoin").AddComponent<UIButtonTween>(),
 				"uibt_CoinLabel", SceneKit.Child(view, "CoinLabel").AddComponent<UIButtonTween>(), "uibt_Coin", coin.AddComponent<UIButtonTween>(),
 				"treasureAudio", treasure.AddComponent<AudioSource>(), "bonusCharacter", new string[0]);
@@ -181,22 +181,23 @@ namespace EvsarixHost
 		static void Referral(GameObject controllers)
 		{
 			GameObject view = Views.Panel(UIViewType.Referral);
-			SceneKit.Label(view, "Title", "Invite Friends");
-			SceneKit.Label(view, "OwnCodeCaption", "Your code:");
+			MenuViews.Text(view, "Title", "Invite Friends");
+			MenuViews.Text(view, "OwnCodeCaption", "Your code:");
 			UILabel ownCode = SceneKit.Label(view, "OwnCode");
 			GameObject enter = SceneKit.Child(view, "CodeEnter");
-			SceneKit.Label(enter, "Caption", "Enter a friend's code:");
+			MenuViews.Text(enter, "Caption", "Enter a friend's code:");
 			GameObject entered = SceneKit.Child(view, "CodeEntered");
-			SceneKit.Label(entered, "Caption", "Code entered");
+			MenuViews.Text(entered, "Caption", "Code entered");
 			GameObject status = SceneKit.Child(view, "Rewards");
 			var rewardStatus = new GameObject[ReferralRewards.Length];
 			for (int i = 0; i < rewardStatus.Length; i++) {
-				SceneKit.Label(status, "Reward" + (i + 1), ReferralRewards[i].reward + " for " + ReferralRewards[i].friends);
-				rewardStatus[i] = SceneKit.Label(status, "Reward" + (i + 1) + "Got", "got " + ReferralRewards[i].reward).gameObject;
+				MenuViews.Text(status, "Reward" + (i + 1), ReferralRewards[i].reward.ToString());
+				SceneKit.Label(status, "Reward" + (i + 1) + "Friends", ReferralRewards[i].friends.ToString());
+				rewardStatus[i] = MenuViews.Text(status, "Reward" + (i + 1) + "Got", "Received").gameObject;
 			}
 
 			GameObject success = Views.Panel(UIViewType.Referral_success);
-			SceneKit.Label(success, "Title", "You've received");
+			MenuViews.Text(success, "Title", "You've received");
 
 			// The reachability check pings the stand-in server on this machine, never the internet.
 			GameObject referral = SceneKit.Child(controllers, "ReferralController");
@@ -225,7 +226,7 @@ namespace EvsarixHost
 		static void Stats()
 		{
 			GameObject view = Views.Panel(UIViewType.Stats);
-			SceneKit.Label(view, "Title", "Stats");
+			MenuViews.Text(view, "Title", "Stats");
 			GameObject stats = SceneKit.Child(view, "StatsDisplay");
 			SceneKit.Set(stats.AddComponent<StatsDisplay>(), "availableCoins", SceneKit.Label(stats, "AvailableCoins"),
 				"totalCoins", SceneKit.Label(stats, "TotalCoins"), "mostCoins", SceneKit.Label(stats, "MostCoins"),

@@ -39,23 +39,23 @@ namespace EvsarixHost
 		static void Leaderboard()
 		{
 			GameObject panel = Views.Panel(UIViewType.Leaderboard);
-			SceneKit.Label(panel, "Title", "Leaderboard");
+			MenuViews.Text(panel, "Title", "Leaderboard");
 			foreach (GameServiceBtnType type in Enum.GetValues(typeof(GameServiceBtnType)))
 				Views.Button<GameServiceBtn>(panel, "GameService" + type, "Game service " + type).GetComponent<GameServiceBtn>().type = type;
 			foreach (GoogleGameBtnType type in Enum.GetValues(typeof(GoogleGameBtnType)))
 				Views.Button<GoogleGameBtn>(panel, "Google" + type, "Google " + type).GetComponent<GoogleGameBtn>().googleGameBtnType = type;
-			SceneKit.Label(Views.GuiButton(panel, "Ranking", GuiEvents.GuiEventType.Ranking), "Label", "Ranking");
-			SceneKit.Label(Views.GuiButton(panel, "FBRanking", GuiEvents.GuiEventType.FBRanking), "Label", "Facebook ranking");
+			MenuViews.Text(Views.GuiButton(panel, "Ranking", GuiEvents.GuiEventType.Ranking), "Label", "Ranking");
+			MenuViews.Text(Views.GuiButton(panel, "FBRanking", GuiEvents.GuiEventType.FBRanking), "Label", "Facebook Ranking");
 		}
 
 		// The Facebook ranking: the login button, the loading label and the list of friends' scores built from a row prefab.
 		static void Facebook()
 		{
 			GameObject panel = Views.Panel(UIViewType.Facebook);
-			SceneKit.Label(panel, "Title", "Facebook Ranking");
+			MenuViews.Text(panel, "Title", "Facebook Ranking");
 			GameObject login = Views.Button<FacebookBtn>(panel, "FacebookLogin", "Login with Facebook");
 			login.AddComponent<AudioSource>();
-			UILabel loading = SceneKit.Label(panel, "Loading", "Loading...");
+			UILabel loading = MenuViews.Text(panel, "Loading", "Loading...");
 			loading.enabled = false;
 			TweenColor fade = loading.gameObject.AddComponent<TweenColor>();
 			fade.from = Color.white;

@@ -11,7 +11,7 @@ namespace EvsarixHost
 		public static void Build(SceneKit kit)
 		{
 			BuildStore();
-			SceneKit.Label(Views.Panel(UIViewType.StoreLoading), "Loading", "Loading...");
+			MenuViews.Text(Views.Panel(UIViewType.StoreLoading), "Loading", "Loading...");
 			BuildCharacterStore(kit);
 			BuildIAP();
 			BuildNotEnough(UIViewType.NotEnoughCoins, "GetCoins");
@@ -100,7 +100,7 @@ namespace EvsarixHost
 			SceneKit.Set(buy.AddComponent<StoreCharacter>(), "costLabel", SceneKit.Label(buy, "Cost"), "iapLabel", SceneKit.Label(buy, "Price"),
 				"uis_coinIcon", SceneKit.Child(buy, "Coin").AddComponent<UISprite>(), "uis_gemIcon", SceneKit.Child(buy, "Gem").AddComponent<UISprite>());
 			GameObject invite = SceneKit.Child(ui, "Invite");
-			SceneKit.Set(invite.AddComponent<StoreInviteBtn>(), "num", SceneKit.Label(invite, "Label", "Invite friends"));
+			SceneKit.Set(invite.AddComponent<StoreInviteBtn>(), "num", MenuViews.Text(invite, "Label", "Invite Friends"));
 
 			GameObject toggle = SceneKit.Child(ui, "UpgradeToggle");
 			toggle.AddComponent<AudioSource>();
@@ -114,20 +114,20 @@ namespace EvsarixHost
 
 			GameObject tutor = SceneKit.Child(ui, "CharacterStoreTutor", false);
 			var pages = new List<CharacterShopController.CharacterStoreTutorData>();
-			string[] tips = { "Swipe or tap the arrows to see each character.", "Buy a character, then upgrade its helmet, shield and boots." };
+			string[] tips = { "character_store_tip_1", "character_store_tip_2" };
 			for (int i = 0; i < tips.Length; i++) {
 				GameObject page = SceneKit.Child(tutor, "TutorPage" + (i + 1), false);
-				SceneKit.Label(page, "Tip", tips[i]);
+				MenuViews.Text(page, "Tip", tips[i]);
 				Views.Button<CharacterStoreTutorBtn>(page, "TutorNext", "Next").AddComponent<AudioSource>();
 				pages.Add(new CharacterShopController.CharacterStoreTutorData { characterTutorPage = page });
 			}
 
 			GameObject lockChar = SceneKit.Child(ui, "Locked");
-			SceneKit.Label(lockChar, "Label", "Locked");
+			MenuViews.Text(lockChar, "Label", "Locked");
 			var skillLocks = new List<object>();
 			foreach (string skill in new[] { "AllSkills", "Magnet", "Helm", "Boots", "Shield" }) {
 				GameObject skillLock = SceneKit.Child(ui, "Lock" + skill, false);
-				SceneKit.Label(skillLock, "Label", skill);
+				MenuViews.Text(skillLock, "Label", skill);
 				skillLocks.Add("go_lock" + skill);
 				skillLocks.Add(skillLock);
 			}
@@ -139,7 +139,7 @@ namespace EvsarixHost
 				"previewOrder", new string[0], "storeCharacterData", new CharacterShopController.CharacterData[0],
 				"characterStoreTutorData", pages.ToArray(), "storeCharacter", buy.GetComponent<StoreCharacter>(), "freeCoinsBtn", freeCoins,
 				"inviteBtn", invite.GetComponent<StoreInviteBtn>(), "uiLabel_CharcterPage", SceneKit.Label(ui, "Page"),
-				"uiLabel_upgrade", SceneKit.Label(toggle, "Label", "Upgrade"), "uis_upgrade", toggle.AddComponent<UISlicedSprite>(),
+				"uiLabel_upgrade", MenuViews.Text(toggle, "Label", "Upgrade"), "uis_upgrade", toggle.AddComponent<UISlicedSprite>(),
 				"uis_lockCharacter", lockChar.AddComponent<UISlicedSprite>(), "upgradeBtnController", upgrades.ToArray(),
 				"characterStoreUpgradeBtn", upgradeBtn, "nextBtn", next.AddComponent<UISlicedSprite>(), "previousBtn", previous.AddComponent<UISlicedSprite>(),
 				"nextBtnColl", next.AddComponent<BoxCollider>(), "previousBtnColl", previous.AddComponent<BoxCollider>(),
@@ -164,10 +164,10 @@ namespace EvsarixHost
 			GameObject onOff = SceneKit.Child(row, "Equip_" + type);
 			GameObject info = SceneKit.Child(row, "Info_" + type);
 			GameObject infoBox = SceneKit.Child(row, "InfoBox");
-			SceneKit.Set(controller, "utilityType", type, "uiLabel_ItemName", SceneKit.Label(row, "Name", type.ToString()),
+			SceneKit.Set(controller, "utilityType", type, "uiLabel_ItemName", MenuViews.Text(row, "Name", type.ToString()),
 				"uiLabel_ItemLv", SceneKit.Label(row, "Level"), "uiLabel_ItemOnOff", SceneKit.Label(onOff, "Label"),
 				"uiLabel_ItemPrice", SceneKit.Label(row, "Price"), "uiLabel_InfoDesc", SceneKit.Label(infoBox, "Desc"),
-				"uiLabel_infoTitle", SceneKit.Label(infoBox, "Title", type.ToString()), "uis_ItemOnOff", onOff.AddComponent<UISlicedSprite>(),
+				"uiLabel_infoTitle", MenuViews.Text(infoBox, "Title", type.ToString()), "uis_ItemOnOff", onOff.AddComponent<UISlicedSprite>(),
 				"uis_itemIcon", SceneKit.Child(row, "Icon").AddComponent<UISlicedSprite>(),
 				"uis_upgradeIcon", SceneKit.Child(row, "UpgradeIcon").AddComponent<UISlicedSprite>(),
 				"uis_coinsIcon", SceneKit.Child(row, "CurrencyIcon").AddComponent<UISlicedSprite>(), "uis_InfoIcon", info.AddComponent<UISlicedSprite>(),
@@ -215,7 +215,7 @@ namespace EvsarixHost
 		static void BuildNotEnough(UIViewType view, string more)
 		{
 			GameObject panel = Views.Panel(view);
-			SceneKit.Label(panel, "Message", view == UIViewType.NotEnoughCoins ? "Not enough coins" : "Not enough gems");
+			MenuViews.Text(panel, "Message", view == UIViewType.NotEnoughCoins ? "Not enough coins" : "Not enough gems");
 			Views.GuiButton(panel, "Close", GuiEvents.GuiEventType.RemoveView);
 			Views.GuiButton(panel, more, GuiEvents.GuiEventType.IAPPopup);
 			GameObject free = IAPButton(panel, "FreeCoins", IAPBtn.IAPType.Free);
@@ -227,7 +227,7 @@ namespace EvsarixHost
 		static void BuildAddEnergy()
 		{
 			GameObject panel = Views.Panel(UIViewType.AddEnergy);
-			SceneKit.Label(panel, "Message", "Out of energy");
+			MenuViews.Text(panel, "Message", "Out of energy");
 			Views.GuiButton(panel, "Close", GuiEvents.GuiEventType.RemoveView);
 			GameObject counters = SceneKit.Child(panel, "Energy");
 			var sprites = new UISprite[5];

@@ -44,7 +44,7 @@ namespace EvsarixHost
 			GameObject button = SceneKit.Child(parent, name);
 			button.AddComponent<T>();
 			if (text != null)
-				SceneKit.Label(button, "Label", text);
+				MenuViews.Text(button, "Label", text);
 			return button;
 		}
 
