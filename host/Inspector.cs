@@ -62,7 +62,7 @@ namespace EvsarixHost
 				info.missionAchievementList.Add(new MissionAchievement {
 					missionKey = mission,
 					missionGoogleKey = "mission_" + mission,
-					missionReward = i % 3 == 2 ? new MissionReward { hasGems = true, gemQuantity = 1 + i / 10 } : new MissionReward { hasCoins = true, coinQuantity = 250 * (1 + i / 4) },
+					missionReward = new MissionReward { hasGems = true, gemQuantity = 1 + i / 10, hasCoins = i % 3 != 2, coinQuantity = i % 3 != 2 ? 250 * (1 + i / 4) : 0 },
 				});
 			}
 			return info;
