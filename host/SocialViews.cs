@@ -72,7 +72,8 @@ namespace EvsarixHost
 				info.uiTexture_UserPic = SceneKit.Child(go, "UserPic", false).AddComponent<UITexture>();
 				info.uiss_BackGround = SceneKit.Child(go, "BackGround").AddComponent<UISlicedSprite>();
 			});
-			FacebookRankingController ranking = SceneKit.Child(panel, "FacebookRanking").AddComponent<FacebookRankingController>();
+			// The controller sits outside the view, so that it hears the state change that opens the view.
+			FacebookRankingController ranking = SceneKit.Child(Views.UIRoot, "FacebookRanking").AddComponent<FacebookRankingController>();
 			ranking.facebookLoginBtn = login;
 			ranking.facebookBtnGenTran = list.transform;
 			ranking.go_FacebookBtn = row;

@@ -41,7 +41,22 @@ namespace Evsarix.Tests
 			string screen = game.Screen();
 			Assert.Contains("FacebookRow(Clone)/Score: 321", screen);
 			Assert.DoesNotContain("FacebookLogin/Label", screen);
-			Assert.Contains("facebook: logged out", game.Run("click Back", "click Options", "click LoginFb"));
+			game.Run("click Back", "click Options");
+			Assert.Contains("LoginFb/Label: Logout Facebook", game.Screen());
+			Assert.Contains("facebook: logged out", game.Run("click LoginFb"));
+			Assert.Contains("LoginFb/Label: Login Facebook", game.Screen());
+		}
+
+		[Fact]
+		public void OpeningTheRankingWhileLoggedInPostsThePendingHighScoreAndShowsTheList()
+		{
+			using var game = new GameHost();
+			game.Run("click Options", "click LoginFb", "click Back");
+			GameDataManager.GetInstance().SetPendToPostHighestScore(77);
+			Assert.Contains("facebook api POST /me/scores {\"score\":77}", game.Run(ToRanking, "click FBRanking", "wait 1"));
+			string screen = game.Screen();
+			Assert.Contains("FacebookRow(Clone)/Score: 77", screen);
+			Assert.DoesNotContain("Facebook/Loading", screen);
 		}
 
 		[Theory]

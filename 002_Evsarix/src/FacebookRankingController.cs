@@ -31,7 +31,7 @@ public class FacebookRankingController : MonoBehaviour, Evsarix.Facebook.IFacebo
 		facebookLoginBtn.SetActive(!Evsarix.Facebook.Facebook.IsLoggedIn());
 		if (Evsarix.Facebook.Facebook.IsLoggedIn()){
 			loadingLeaderBoard();
-			FBLeaderboardController.GetInstance().getScores();
+			FBLeaderboardController.GetInstance().init(FBLeaderboardController.AfterTokenFetchAction.GetScore);
 		}
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using CYNEVEL;
 
-public class GameSettingsBtn : MonoBehaviour {
+public class GameSettingsBtn : MonoBehaviour, Evsarix.Facebook.IFacebookSessionCallback {
     public GameSettingBtnType gameSettingBtnType;
     public UILabel uiLabel_BtnWording;
     private UILocalizeWithFont _UILocalizeWithFont_btnWording;
@@ -29,7 +29,11 @@ public class GameSettingsBtn : MonoBehaviour {
         this.audioActivate = AudioContainer.getAudioClip(this.activateAudioName);
         if (gameSettingBtnType == GameSettingBtnType.LoginFb) {
             _UILocalizeWithFont_btnWording = uiLabel_BtnWording.GetComponent<UILocalizeWithFont>();
+            Evsarix.Evsarix.AddCallback(this);
         }
+    }
+    void OnDestroy() {
+        Evsarix.Evsarix.RemoveCallback(this);
     }
     void OnEnable() {
         this.gameObject.audio.volume = gameDataManager.GetSettingSoundVolume();
@@ -76,6 +80,8 @@ public class GameSettingsBtn : MonoBehaviour {
         if (uiLabel_BtnWording == null) {
             return;
         }
+        _UILocalizeWithFont_btnWording.key = Evsarix.Facebook.Facebook.IsLoggedIn() ? "Logout Facebook" : "Login Facebook";
+        _UILocalizeWithFont_btnWording.Localize();
 	}
     #endregion
 	#endregion
