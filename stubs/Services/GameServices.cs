@@ -19,8 +19,7 @@ public static class GameServices
 	public static event Action<string> authenticationSucceededEvent;
 	public static event Action<string> authenticationFailedEvent;
 
-	// Hooks (host or tests): sign-in refused with that reason (null: signs in); the service unreachable.
-	public static string RefuseSignIn;
+	// Hook (host or tests): the service unreachable.
 	public static bool Offline;
 
 	static readonly string playerId = "player-" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("gameservices:" + Environment.MachineName)), 0, 6).ToLowerInvariant();
@@ -32,8 +31,8 @@ public static class GameServices
 	public static void authenticate()
 	{
 		Load();
-		if (Offline || RefuseSignIn != null) {
-			string reason = Offline ? "the game service cannot be reached" : RefuseSignIn;
+		if (Offline) {
+			string reason = "the game service cannot be reached";
 			Debug.Log("[GameServices] sign-in failed: " + reason);
 			HeadlessEngine.Post(() => { if (authenticationFailedEvent != null) authenticationFailedEvent(reason); });
 			return;
@@ -41,19 +40,6 @@ public static class GameServices
 		signedIn = true;
 		Debug.Log("[GameServices] " + Environment.UserName + " (" + playerId + ") signed in");
 		HeadlessEngine.Post(() => { if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId); });
-	}
-
-	public static bool isSignedIn()
-	{
-		Load();
-		return signedIn;
-	}
-
-	public static void signOut()
-	{
-		Load();
-		signedIn = false;
-		Debug.Log("[GameServices] signed out");
 	}
 
 	public static bool submitScore(string leaderboardId, long score)

@@ -322,12 +322,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_States.Exists(s => s.enabled); } }
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public bool Play()
 		{
 			return clip != null && Play(clip.name);

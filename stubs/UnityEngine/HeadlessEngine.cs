@@ -186,13 +186,6 @@ namespace UnityEngine
 					Send(b, "OnApplicationPause", paused);
 		}
 
-		public static void Focus(bool focused)
-		{
-			foreach (Behaviour b in s_Behaviours.ToArray())
-				if (b is MonoBehaviour && b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy)
-					Send(b, "OnApplicationFocus", focused);
-		}
-
 		public static void Quit()
 		{
 			foreach (Behaviour b in s_Behaviours.ToArray())

@@ -26,11 +26,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return m_InstanceID;
-		}
-
 		public override string ToString()
 		{
 			return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";

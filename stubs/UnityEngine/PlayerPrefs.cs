@@ -37,14 +37,6 @@ namespace UnityEngine
 				return s_Values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			lock (s_Lock) {
-				s_Values.Remove(key);
-				Write();
-			}
-		}
-
 		public static void DeleteAll()
 		{
 			lock (s_Lock) {
