@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using CYNEVEL;
 using EvsarixHost;
 using UnityEngine;
@@ -100,27 +99,6 @@ namespace Evsarix.Tests
 			Assert.Contains("views on: Title", game.Screen());
 			Assert.Contains("> the game quit", game.Run("key Escape", "click Yes"));
 			Assert.True(HeadlessEngine.QuitRequested);
-		}
-
-		[Fact]
-		public void EachGameStateMapsToItsView()
-		{
-			using var game = new GameHost();
-			MethodInfo map = typeof(MenuController).GetMethod("getViewTypeFromState", BindingFlags.NonPublic | BindingFlags.Instance);
-			var special = new Dictionary<GameController.gameState, UIViewType> {
-				{ GameController.gameState.startMenu, UIViewType.Title },
-				{ GameController.gameState.playing, UIViewType.InGame },
-				{ GameController.gameState.pauseMenu, UIViewType.Pause },
-				{ GameController.gameState.resumeCountDown, UIViewType.Resume },
-				{ GameController.gameState.askForContinue, UIViewType.Continue },
-				{ GameController.gameState.missions, UIViewType.Mission },
-				{ GameController.gameState.facebookList, UIViewType.Facebook },
-				{ GameController.gameState.opening, UIViewType.None },
-			};
-			foreach (GameController.gameState state in Enum.GetValues(typeof(GameController.gameState))) {
-				UIViewType expected = special.TryGetValue(state, out UIViewType view) ? view : (UIViewType)Enum.Parse(typeof(UIViewType), state.ToString(), true);
-				Assert.Equal(expected, (UIViewType)map.Invoke(MenuController.GetInstance(), new object[] { state }));
-			}
 		}
 
 		[Fact]

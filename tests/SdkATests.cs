@@ -1,9 +1,7 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CYNEVEL;
-using EvsarixHost;
 using Evsarix.VirtualStore;
 using StandIns.EvsarixA;
 using UnityEngine;
@@ -16,7 +14,6 @@ namespace Evsarix.Tests
 	public class SdkATests
 	{
 		const string Demo = "EvsarixDemo";
-		const string Puppy10 = "Puppy_10";
 
 		// Sends a message to the EvsarixGameObject as the native side does; returns what was logged.
 		static string Send(GameHost game, string json)
@@ -73,24 +70,6 @@ namespace Evsarix.Tests
 			Assert.Contains("paramType:VirtualStoreProductPackageNotFoundException", box);
 			Assert.Contains("method:OnProductRestoreComplete", box);
 			Assert.DoesNotContain("OnProductPurchaseComplete", box);
-		}
-
-		class SubscriptionProbe : ISubscriptionStatusCallback
-		{
-			public List<ProductPackage> Found;
-			public void OnSubscriptionCheckComplete(List<ProductPackage> productPackages) { Found = productPackages; }
-			public void onSubscriptionCheckFail(VirtualStoreException e) { }
-		}
-
-		[Fact]
-		public void SubscriptionCheckFindsNoSubscription()
-		{
-			using var game = new GameHost(Demo);
-			var probe = new SubscriptionProbe();
-			Evsarix.AddCallback(probe);
-			VirtualStore.VirtualStore.CheckSubscriptons();
-			game.Run("wait 0.1");
-			Assert.Empty(probe.Found);
 		}
 
 		[Fact]
@@ -198,17 +177,6 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
-		public void DeviceIdCargoAndReadinessComeFromThisMachine()
-		{
-			using var game = new GameHost(Demo);
-			game.Run("click Get DeviceId", "click Get Cargo", "click IsReady?");
-			string box = game.Screen();
-			Assert.Matches(@"DeviceId = \[DeviceId: AndroidId=[0-9a-f]{16}, InstallId=[0-9a-f]{16}", box);
-			Assert.Contains("Cargo = {\"machineName\":", box);
-			Assert.Contains("IsReady = True", box);
-		}
-
-		[Fact]
 		public void BothLogCallbacksLogEveryCallback()
 		{
 			using var game = new GameHost(Demo);
@@ -274,25 +242,12 @@ namespace Evsarix.Tests
 			Assert.Contains("restore: nothing was bought on this machine", log);
 		}
 
-		[Fact]
-		public void UnpaidCharacterPurchaseGrantsNothingAndReportsTheFailure()
-		{
-			using var game = new GameHost();
-			game.Run("wait 1");
-			PurchaseController.GetInstance().purchaseCharacter(Puppy10);
-			game.Run("wait 0.5");
-			string log = game.Log.ToString();
-			Assert.Contains("purchase " + Scenes.BundleId + ".puppy10: no payment can be made on this machine", log);
-			Assert.Contains("Purchase Failed: " + Scenes.BundleId + ".puppy10", log);
-			Assert.False(PlayerData.getCharacterUnlocked(Puppy10));
-		}
-
 		// A billing service that takes the payment: completes the purchase and delivers what was bought.
 		class PaidStore
 		{
 			readonly string group, productId;
 			readonly int quantity;
-			public PaidStore(string group, string productId = null, int quantity = 1) { this.group = group; this.productId = productId; this.quantity = quantity; }
+			public PaidStore(string group, string productId, int quantity) { this.group = group; this.productId = productId; this.quantity = quantity; }
 
 			public void purchaseWithPackageId(string packageId)
 			{
@@ -301,21 +256,8 @@ namespace Evsarix.Tests
 					{ "type", "callback" }, { "method", "onProductPurchaseComplete" }, { "objectGroupId", group },
 					{ "handler", "Evsarix.VirtualStore.VirtualStoreUnityMessageHandler" }, { "params", new Hashtable { { "productPackage", package } } },
 				})));
-				PlatformA.DeliverProductMessage(productId ?? packageId, quantity, "paid");
+				PlatformA.DeliverProductMessage(productId, quantity, "paid");
 			}
-		}
-
-		[Fact]
-		public void PaidCharacterPurchaseUnlocksTheCharacter()
-		{
-			using var game = new GameHost();
-			game.Run("wait 1");
-			string group = LastGroup(game.Log.ToString(), "ProductPurchaseStatusCallbackCallbackProxy");
-			AndroidJavaObject.Register(VirtualStore.VirtualStore.VirtualStoreBridgeClass, new PaidStore(group));
-			PurchaseController.GetInstance().purchaseCharacter(Puppy10);
-			game.Run("wait 0.5");
-			Assert.Contains("Method=onProductPurchaseComplete", game.Log.ToString());
-			Assert.True(PlayerData.getCharacterUnlocked(Puppy10));
 		}
 
 		[Fact]

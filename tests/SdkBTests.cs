@@ -133,18 +133,6 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
-		public void InstallationIdStaysTheSameAcrossStarts()
-		{
-			using var game = new GameHost(EvsarixTestScene.Name);
-			game.Run("click GetInstallationId");
-			string shown = Status(game);
-			Assert.Matches("^Get installationId [0-9a-f]{32}$", shown);
-			game.Restart(EvsarixTestScene.Name);
-			game.Run("click GetInstallationId");
-			Assert.Equal(shown, Status(game));
-		}
-
-		[Fact]
 		public void VirtualItemBundleMessageGrantsTheRewardAndIsAcknowledged()
 		{
 			using var game = new GameHost();

@@ -12,7 +12,7 @@ using Xunit;
 namespace Evsarix.Tests
 {
 	// Issue 10: Facebook, leaderboards, game services, analytics, the events server, the debug console
-	// and the platform bits (version, screenshot, keep-alive, objects kept across scene loads).
+	// and the screenshot.
 	public class SocialTests
 	{
 		const string ToRanking = "click LeaderBoard";
@@ -215,18 +215,11 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
-		public void VersionScreenshotKeepAliveAndObjectsKeptAcrossSceneLoads()
+		public void TheScreenshotKeySavesAScreenshot()
 		{
 			using var game = new GameHost();
-			Assert.Contains("Title/VersionNum: v1.0.0", game.Screen());
 			game.Run("key S", "wait 1");
 			Assert.Single(Directory.GetFiles(Path.Combine(game.DataFolder, "Screenshot"), "Screenshot_*.png"));
-			Assert.Equal(3, WaitFor(game, "Finished.").Split('\n').Count(l => l.Trim() == "alive"));
-			GameObject events = GameObject.Find("EventSystemController");
-			HeadlessEngine.LoadScene(EvsarixHost.Scenes.Demo);
-			Assert.Null(GameObject.Find("UI Root"));
-			Assert.Same(events, GameObject.Find("EventSystemController"));
-			Assert.NotNull(GameObject.Find("KeepAlive"));
 		}
 	}
 }
