@@ -107,10 +107,10 @@ namespace Evsarix.Tests
 			using var game = new GameHost();
 			GameDataManager.GetInstance().SetHighestScore(900);
 			try {
-				GameServices.Offline = true;
+				PlayGameServices.Offline = true;
 				Assert.Contains("sign-in failed", game.Run(ToRanking, "click GoogleLogin", "wait 1"));
 			} finally {
-				GameServices.Offline = false;
+				PlayGameServices.Offline = false;
 			}
 			Assert.False(File.Exists(Path.Combine(game.DataFolder, "gameservices.txt")));
 			Assert.Contains("score 900 posted to score", game.Run("click GoogleLogin", "wait 1"));

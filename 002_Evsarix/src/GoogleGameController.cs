@@ -46,15 +46,15 @@ public class GoogleGameController : MonoBehaviour {
 	void addListener(){
 		GameController.OnNewHighscore += onNewHighestScore;
 		GameController.OnGameFinishedDistance += onGameFinishedDistance;	
-		GameServices.authenticationSucceededEvent += authenticationSucceeded;
-		GameServices.authenticationFailedEvent += authenticationFailed;
+		GPGManager.authenticationSucceededEvent += authenticationSucceeded;
+		GPGManager.authenticationFailedEvent += authenticationFailed;
 	}
 	
 	void removeListener(){
 		GameController.OnNewHighscore -= onNewHighestScore;
 		GameController.OnGameFinishedDistance -= onGameFinishedDistance;
-		GameServices.authenticationSucceededEvent -= authenticationSucceeded;
-		GameServices.authenticationFailedEvent -= authenticationFailed;
+		GPGManager.authenticationSucceededEvent -= authenticationSucceeded;
+		GPGManager.authenticationFailedEvent -= authenticationFailed;
 	}
 	
 	void OnDestroy(){
@@ -70,16 +70,15 @@ public class GoogleGameController : MonoBehaviour {
 		onNewHighestScore(gameDataManager.GetHighestScore());
 		
 		if( !gameDataManager.GetLastTimeHaveSentAchievement() ){
-			bool sent = true;
 			for( int i = 0; i < 34; i++ ){
 				if( gameDataManager.GetMission((MissionsController.MissionList)i) ){
 					MissionAchievement achievement = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().missionAchievementList.Find(a => a.missionKey == (MissionsController.MissionList)i);
 					if( achievement != null ){
-						sent &= GameServices.unlockAchievement(achievement.missionGoogleKey);
+						PlayGameServices.unlockAchievement(achievement.missionGoogleKey, true);
 					}
 				}
 			}
-			gameDataManager.SetLastTimeHaveSentAchievement(sent);
+			gameDataManager.SetLastTimeHaveSentAchievement(true);
 		}
 
 		if(_pendingLeaderBoard){
@@ -100,13 +99,13 @@ public class GoogleGameController : MonoBehaviour {
 	
 	void onNewHighestScore(int score){
 		if(!string.IsNullOrEmpty(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID)){
-			GameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID, score);
+			PlayGameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID, score);
 		}
 	}
 
 	void onGameFinishedDistance(int distance){
 		if(!string.IsNullOrEmpty(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().distanceLeaderboardID)){
-			GameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().distanceLeaderboardID, distance);
+			PlayGameServices.submitScore(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().distanceLeaderboardID, distance);
 		}
 	}
 
@@ -138,7 +137,7 @@ public class GoogleGameController : MonoBehaviour {
 			loginGooglePlus();
 			return;
 		}
-		GameServices.showLeaderboard(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID);
+		PlayGameServices.showLeaderboard(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().scoreLeaderboardID);
 	}
 	
 	void clickAchiecement(){
@@ -146,7 +145,7 @@ public class GoogleGameController : MonoBehaviour {
 			loginGooglePlus();
 			return;
 		}
-		GameServices.showAchievements();
+		PlayGameServices.showAchievements();
 	}
 	
 	void loginGooglePlus(){
@@ -154,7 +153,7 @@ public class GoogleGameController : MonoBehaviour {
 			return;
 		}
 		_isLoggingIn = true;
-		GameServices.authenticate();
+		PlayGameServices.authenticate();
 	}
 
 	void logoutGooglePlus(){

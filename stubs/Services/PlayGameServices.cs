@@ -1,4 +1,4 @@
-// Stands in for the game-services plug-in (sign-in, leaderboards, achievements): a local player of this machine, whose scores and achievements are kept in the data folder
+// Stands in for the Play Game Services plug-in (PlayGameServices and GPGManager: sign-in, leaderboards, achievements): a local player of this machine, whose scores and achievements are kept in the data folder
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,16 +9,13 @@ using UnityEngine;
 
 /// <summary>
 /// authenticate signs in the local player (the user's login name) and answers, a frame later, with
-/// authenticationSucceededEvent (the player id) or authenticationFailedEvent (the reason).
-/// submitScore keeps the best score of each leaderboard, unlockAchievement the achievement; both
-/// answer false while the player is not signed in or the service is unreachable. The boards and
-/// achievements live in DATA/gameservices.txt, so they outlast the game's restarts, as the service's do.
+/// GPGManager's authenticationSucceededEvent (the player id) or authenticationFailedEvent (the reason).
+/// submitScore keeps the best score of each leaderboard, unlockAchievement the achievement; neither
+/// answers, and both send nothing while the player is not signed in or the service is unreachable. The
+/// boards and achievements live in DATA/gameservices.txt, so they outlast the game's restarts, as the service's do.
 /// </summary>
-public static class GameServices
+public static class PlayGameServices
 {
-	public static event Action<string> authenticationSucceededEvent;
-	public static event Action<string> authenticationFailedEvent;
-
 	// Hook (host or tests): the service unreachable.
 	public static bool Offline;
 
@@ -34,34 +31,32 @@ public static class GameServices
 		if (Offline) {
 			string reason = "the game service cannot be reached";
 			Debug.Log("[GameServices] sign-in failed: " + reason);
-			HeadlessEngine.Post(() => { if (authenticationFailedEvent != null) authenticationFailedEvent(reason); });
+			HeadlessEngine.Post(() => GPGManager.authenticationFailed(reason));
 			return;
 		}
 		signedIn = true;
 		Debug.Log("[GameServices] " + Environment.UserName + " (" + playerId + ") signed in");
-		HeadlessEngine.Post(() => { if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId); });
+		HeadlessEngine.Post(() => GPGManager.authenticationSucceeded(playerId));
 	}
 
-	public static bool submitScore(string leaderboardId, long score)
+	public static void submitScore(string leaderboardId, long score)
 	{
 		if (!Reachable("score " + score + " to " + leaderboardId))
-			return false;
+			return;
 		long best;
 		if (!scores.TryGetValue(leaderboardId, out best) || score > best)
 			scores[leaderboardId] = score;
 		Save();
 		Debug.Log("[GameServices] score " + score + " posted to " + leaderboardId + " (best " + scores[leaderboardId] + ")");
-		return true;
 	}
 
-	public static bool unlockAchievement(string achievementId)
+	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
 	{
 		if (!Reachable("achievement " + achievementId))
-			return false;
+			return;
 		achievements.Add(achievementId);
 		Save();
 		Debug.Log("[GameServices] achievement unlocked: " + achievementId);
-		return true;
 	}
 
 	// The service's own screens, printed.
@@ -119,5 +114,24 @@ public static class GameServices
 	{
 		var lines = scores.Select(s => "score " + s.Key + " " + s.Value).Concat(achievements.Select(a => "achievement " + a));
 		File.WriteAllLines(FilePath(), lines);
+	}
+}
+
+/// <summary>The plug-in's answers to authenticate, raised by the stand-in a frame after the call.</summary>
+public static class GPGManager
+{
+	public static event Action<string> authenticationSucceededEvent;
+	public static event Action<string> authenticationFailedEvent;
+
+	internal static void authenticationSucceeded(string playerId)
+	{
+		if (authenticationSucceededEvent != null)
+			authenticationSucceededEvent(playerId);
+	}
+
+	internal static void authenticationFailed(string error)
+	{
+		if (authenticationFailedEvent != null)
+			authenticationFailedEvent(error);
 	}
 }
