@@ -44,8 +44,12 @@ namespace EvsarixHost
 			GameObject input = kit.Root("InputController");
 			Transform topLeft = SceneKit.Child(input, "TLCharStoreValid").transform;
 			Transform bottomRight = SceneKit.Child(input, "BRCharStoreValid").transform;
-			SceneKit.Set(input.AddComponent<InputController>(), "CharStoreCamera", uiCamera, "GameCamera", mainCamera.GetComponent<Camera>(),
+			InputController inputController = SceneKit.Set(input.AddComponent<InputController>(), "CharStoreCamera", uiCamera, "GameCamera", mainCamera.GetComponent<Camera>(),
 				"TLCharStoreValid", topLeft, "BRCharStoreValid", bottomRight);
+			// The on-screen pad: the controller shows it only when the control type is Button (this build has SWIPE).
+			inputController.go_gamePad = SceneKit.Child(Views.Panel(UIViewType.InGame), "GamePad", false);
+			foreach (InputBtnType type in System.Enum.GetValues(typeof(InputBtnType)))
+				SceneKit.Set(SceneKit.Child(inputController.go_gamePad, "Pad" + type).AddComponent<InputBtn>(), "inputController", inputController, "inputBtnType", type);
 
 			ChaserController chaser = BuildChaser(kit);
 			GameObject floor = kit.Root("Floor");
@@ -349,6 +353,11 @@ namespace EvsarixHost
 			gc.tt_ComboScoreAdd = Tween<TweenTransform>(gc.uiLabel_ComboSoreAdd.gameObject);
 			gc.ts_ComboScoreAdd = Tween<TweenScale>(gc.uiLabel_ComboSoreAdd.gameObject);
 			gc.uibt_ComboScoreAdd = SceneKit.Set(combo.AddComponent<UIButtonTween>(), "tweenTarget", gc.uiLabel_ComboSoreAdd.gameObject);
+			// The coin combo bar: the coins gathered towards the next star.
+			GameObject comboBar = SceneKit.Child(combo, "Slider");
+			comboBar.AddComponent<UISlider>();
+			SceneKit.Set(comboBar.AddComponent<UIPropertySilder>(), "valueProperty", UIPropertyType.float_CoinsToNextStarSegment,
+				"divisorProperty", UIPropertyType.float_CoinComboBonusRequirement);
 			BuildUtils(inGame);
 			BuildStamina(inGame, uiCamera);
 			BuildTutor(inGame);

@@ -149,6 +149,21 @@ namespace Evsarix.Tests
 		}
 
 		[Fact]
+		public void TheHudComboBarFollowsItsPropertyPair()
+		{
+			using var game = new GameHost();
+			game.Run("click TapToStart", "wait 3");
+			MenuController menu = MenuController.GetInstance();
+			menu.c_prop("float_CoinComboBonusRequirement");
+			menu.c_val(40f);
+			menu.c_prop("float_CoinsToNextStarSegment");
+			menu.c_val(10f);
+			Assert.Contains("Combo/Slider: slider 0.25", game.Screen());
+			menu.c_val(30f);
+			Assert.Contains("Combo/Slider: slider 0.75", game.Screen());
+		}
+
+		[Fact]
 		public void APopUpShowsItsMessageAndItsButtonOrEscapeClosesIt()
 		{
 			using var game = new GameHost();
