@@ -25,13 +25,10 @@ namespace EvsarixHost
 			kit.Root("FBLeaderboardController").AddComponent<FBLeaderboardController>().pictureURLPrefix = LocalServer.GraphPrefix;
 			kit.Root("GoogleGameController").AddComponent<GoogleGameController>();
 			kit.Root("IOSGameController").AddComponent<IOSGameController>();
-			// The events client and the keep-alive requests live on across scene loads.
+			// The events client lives on across scene loads.
 			GameObject events = kit.Root("EventSystemController");
 			events.AddComponent<EventSystemController>().apiURLPrefix = LocalServer.EventsApi;
 			events.AddComponent<DontDestroy>();
-			GameObject keepAlive = kit.Root("KeepAlive");
-			SceneKit.Set(keepAlive.AddComponent<KeepAlive>(), "url", LocalServer.Root + "keepalive", "count", 3);
-			keepAlive.AddComponent<DontDestroyOnLoad>();
 			kit.Root("ScreenshotTaker").AddComponent<ScreenshotTaker>();
 		}
 
