@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Hands out the sound effects and music by name. Headless there is no audio asset, so each name
-/// gets one blank clip of that name (one second long), made on first use and then kept.
+/// Hands out the sound effects and music by name: a clip of that name, one second long, made on
+/// first use and then kept.
 /// </summary>
 public class AudioContainer
 {
