@@ -4,13 +4,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 
 namespace StandIns.EvsarixA
 {
 	/// <summary>
 	/// Login signs in the local player (id: a hash of this machine, name: the user's login name).
 	/// The api answers GET /me, POST .../scores (the score param) and GET .../scores from the
-	/// scores posted to it; any other call fails. Dialogs complete with their params; photo
+	/// scores posted to it (the player's own kept in DATA/facebook.txt, so it outlasts the game's
+	/// restarts, as the service's does); any other call fails. Dialogs complete with their params; photo
 	/// uploads of an existing file answer a new photo id. Hooks: LoginAnswer makes the next logins
 	/// cancelled or failed; AddFriend adds a friend's score to the scores answered.
 	/// </summary>
@@ -97,8 +99,11 @@ namespace StandIns.EvsarixA
 				Respond(Player(), cargo);
 			} else if (httpMethod == "POST" && route.EndsWith("/scores") && parameters["score"] is double) {
 				scores[playerId] = (int)(double)parameters["score"];
+				File.WriteAllText(ScoreFile(), scores[playerId].ToString());
 				Respond(new Hashtable { { "success", true } }, cargo);
 			} else if (httpMethod == "GET" && route.EndsWith("/scores")) {
+				if (File.Exists(ScoreFile()))
+					scores[playerId] = int.Parse(File.ReadAllText(ScoreFile()));
 				var data = new ArrayList();
 				foreach (KeyValuePair<string, int> score in scores)
 					data.Add(new Hashtable { { "user", score.Key == playerId ? Player() : new Hashtable { { "id", score.Key }, { "name", friends[score.Key] } } }, { "score", score.Value } });
@@ -118,6 +123,11 @@ namespace StandIns.EvsarixA
 				Fail("no file " + filePath, cargo);
 			else
 				Respond(new Hashtable { { "id", playerId + "_" + (++photos) } }, cargo);
+		}
+
+		static string ScoreFile()
+		{
+			return Path.Combine(HeadlessEngine.DataFolder, "facebook.txt");
 		}
 
 		Hashtable Player()
