@@ -298,6 +298,10 @@ namespace Evsarix.Tests
 			RunToGameOver(game);
 			Assert.Contains("EtceteraAndroid review prompt: Rate Runner", game.Log.ToString());
 			Assert.NotEqual(string.Empty, Data.GetNextReviewTime());
+			Assert.Contains("alert: Rate Runner / Enjoying the game? Please rate it. [Rate now]", game.Screen());
+			game.Run("click Rate now");
+			Assert.True(Data.GetIsReviewed());
+			Assert.Contains("Thank you for your support!", game.Screen());
 		}
 	}
 }
