@@ -1,6 +1,7 @@
 // Stands in for the Android side of the Evsarix bridge SDK: the evsarix.bridge.* Java classes and the services behind them.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -272,9 +273,13 @@ namespace StandIns.EvsarixB
 
 	public class DeviceIdentifiersBridge
 	{
+		// An install is a data folder: its id is made once, at random, and kept there.
 		public string getInstallationId___DeviceIdentifier()
 		{
-			return PlatformB.Ref(new NativeObject("evsarix.android.DeviceIdentifier", PlatformB.MachineId("installation")));
+			string file = Path.Combine(HeadlessEngine.DataFolder, "evsarix-installation.txt");
+			if (!File.Exists(file))
+				File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+			return PlatformB.Ref(new NativeObject("evsarix.android.DeviceIdentifier", File.ReadAllText(file)));
 		}
 	}
 }
