@@ -138,7 +138,8 @@ namespace EvsarixHost
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			GUI.ClickLabel(name);
+			if (!GUI.ClickLabel(name))
+				throw new HostException("no active object or button named " + name);
 		}
 
 		// A finger that goes down in the middle of the screen and moves a third of the screen away.
@@ -179,7 +180,7 @@ namespace EvsarixHost
 			// What `click` can press: the active objects with an OnClick handler.
 			var buttons = HeadlessEngine.SceneObjects().Where(go => go.activeInHierarchy &&
 				go.GetComponents<Component>().Any(c => HeadlessEngine.HasMessage(c, "OnClick") && ((MonoBehaviour)c).enabled));
-			text.AppendLine("buttons: " + string.Join(", ", buttons.Select(LabelPath)));
+			text.AppendLine("buttons: " + string.Join(", ", buttons.Select(LabelPath).Concat(GUI.ButtonLabels())));
 			if (EtceteraAndroid.pendingAlert != null)
 				text.AppendLine("alert: " + EtceteraAndroid.pendingAlert[0] + " / " + EtceteraAndroid.pendingAlert[1] + " [" + string.Join("] [", EtceteraAndroid.pendingAlert.Skip(2)) + "]");
 			foreach (GameObject go in HeadlessEngine.SceneObjects()) {

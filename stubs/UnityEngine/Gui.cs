@@ -1,6 +1,7 @@
 // Stands in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin) and Gizmos: they draw nothing;
 // a button reports a click only when the host asked for one with GUI.ClickLabel.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -39,6 +40,10 @@ namespace UnityEngine
 		static readonly List<string> s_Clicks = new List<string>();
 		// The GUILayout labels drawn since the outermost layout group of this OnGUI pass began.
 		static readonly List<string> s_Sections = new List<string>();
+		// The buttons drawn in this OnGUI pass: each label, its heading (the last label drawn in an outer
+		// group), then the sections it was drawn in; and the depth of each section label.
+		static readonly List<string[]> s_Buttons = new List<string[]>();
+		static readonly List<int> s_SectionDepths = new List<int>();
 		static int s_Depth;
 
 		public static GUISkin skin = new GUISkin();
@@ -46,11 +51,27 @@ namespace UnityEngine
 		// Host hook: the next Button (or SelectionGrid entry) whose text matches label reports one click.
 		// Line breaks and runs of spaces in the text count as one space. "SECTION/LABEL" matches only a
 		// button drawn after the GUILayout label SECTION in the same pass (for a label two sections share).
-		public static void ClickLabel(string label) {
-			s_Clicks.Add(Plain(label));
+		// False, and nothing clicked, when the last pass drew no such button.
+		public static bool ClickLabel(string label) {
+			string plain = Plain(label);
+			if (!s_Buttons.Any(b => b[0] == plain || b.Skip(2).Any(section => section + "/" + b[0] == plain)))
+				return false;
+			s_Clicks.Add(plain);
+			return true;
+		}
+
+		// Host hook: the labels of the buttons the last pass drew, "SECTION/LABEL" where two share a label.
+		public static IEnumerable<string> ButtonLabels() {
+			return s_Buttons.Select(b => b[1] != null && s_Buttons.Count(o => o[0] == b[0]) > 1 ? b[1] + "/" + b[0] : b[0]);
+		}
+
+		internal static void BeginPass() {
+			s_Buttons.Clear();
 		}
 
 		internal static bool Clicked(string text) {
+			int heading = s_SectionDepths.FindLastIndex(depth => depth < s_Depth);
+			s_Buttons.Add(new[] { Plain(text), heading < 0 ? null : s_Sections[heading] }.Concat(s_Sections).ToArray());
 			if (s_Clicks.Remove(Plain(text)))
 				return true;
 			foreach (string section in s_Sections)
@@ -61,11 +82,14 @@ namespace UnityEngine
 
 		internal static void LabelDrawn(string text) {
 			s_Sections.Add(Plain(text));
+			s_SectionDepths.Add(s_Depth);
 		}
 
 		internal static void BeginGroup() {
-			if (s_Depth++ == 0)
+			if (s_Depth++ == 0) {
 				s_Sections.Clear();
+				s_SectionDepths.Clear();
+			}
 		}
 
 		internal static void EndGroup() {

@@ -142,6 +142,7 @@ namespace UnityEngine
 						Step(co);
 				RunInvokes();
 				Each("LateUpdate");
+				GUI.BeginPass();
 				Each("OnGUI");
 				s_EndOfFrame = true;
 				foreach (Coroutine co in s_Coroutines.ToArray())
