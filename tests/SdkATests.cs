@@ -105,6 +105,21 @@ namespace Evsarix.Tests
 			Assert.Contains("method:OnUntypedMessageReceive", box);
 		}
 
+		// The main loop's queue runs each action once: one that throws is not run again, and one queued
+		// by another action runs at the next frame.
+		[Fact]
+		public void MainThreadActionsRunOnceWhenOneThrowsOrQueuesAnother()
+		{
+			using var game = new GameHost(Demo);
+			var ran = new System.Collections.Generic.List<string>();
+			EvsarixGameObject queue = EvsarixGameObject.CurrentInstance;
+			queue.RunOnMainThread(() => { ran.Add("a"); queue.RunOnMainThread(() => ran.Add("c")); });
+			queue.RunOnMainThread(() => { ran.Add("b"); throw new System.InvalidOperationException("b failed"); });
+			queue.RunOnMainThread(() => ran.Add("d"));
+			game.Run("wait 0.5");
+			Assert.Equal(new[] { "a", "b", "d", "c" }, ran);
+		}
+
 		[Fact]
 		public void TakeoverLoadsWhenOneIsHeldAndFailsOtherwise()
 		{
@@ -240,6 +255,9 @@ namespace Evsarix.Tests
 			Assert.Contains("takeover.TakeoverCallbackProxy", log);
 			Assert.Contains("virtualstore.ProductPurchaseStatusCallbackCallbackProxy", log);
 			Assert.Contains("restore: nothing was bought on this machine", log);
+			// A text message from the platform shows its own text in a popup.
+			new AndroidJavaClass("evsarix.unity.androidbridge.Test").CallStatic("onTextMessageReceive");
+			Assert.Contains(": test text message", game.Run("wait 0.25", "screen"));
 		}
 
 		// A billing service that takes the payment: completes the purchase and delivers what was bought.

@@ -36,10 +36,10 @@ public class EvsarixGameObject : MonoBehaviour {
 	private void ExecuteActions() { 
 		lock(syncLock)          
 		{
-			foreach(Action action in this.actions) {
+			foreach(Action action in new ArrayList(this.actions)) {
+				this.actions.RemoveAt (0);
 				action();
 			}
-			this.actions.Clear ();
 		}
 		Debug.Log ("actions queued in Main loop are done.");
 	}

@@ -11,7 +11,7 @@ namespace Evsarix{
 		}
 		public string GetText(string defaultString){
 
-			return ReferenceManager.INSTANCE.GetAndroidJavaClass(TextMessageBridgeClass).CallStatic<string>("getText",defaultString);
+			return ReferenceManager.INSTANCE.GetAndroidJavaClass(TextMessageBridgeClass).CallStatic<string>("getText",ObjectId,defaultString);
 		}
 		public override string ToString ()
 		{

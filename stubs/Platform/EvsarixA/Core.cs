@@ -255,15 +255,14 @@ namespace StandIns.EvsarixA
 	}
 
 	/// <summary>
-	/// core.EvsarixBridge$TextMessage: the text of the last text message delivered.
+	/// core.EvsarixBridge$TextMessage: the text of the text message held under an object id.
 	/// </summary>
 	public class TextMessageBridge
 	{
-		internal string Text;
-
-		public string getText(string defaultString)
+		public string getText(string objectId, string defaultString)
 		{
-			return Text ?? defaultString;
+			NativeText message = PlatformA.Objects.Get<NativeText>(objectId);
+			return message == null ? defaultString : message.getText(defaultString);
 		}
 	}
 
@@ -275,8 +274,7 @@ namespace StandIns.EvsarixA
 	{
 		public void onTextMessageReceive()
 		{
-			PlatformA.TextMessages.Text = "test text message";
-			PlatformA.Callback(PlatformA.Bridge + "core.TextMessageCallbackProxy", "onTextMessageReceive", new Hashtable { { "message", Message(PlatformA.TextMessages.Text) } });
+			PlatformA.Callback(PlatformA.Bridge + "core.TextMessageCallbackProxy", "onTextMessageReceive", new Hashtable { { "message", Message("test text message") } });
 		}
 
 		public void onUntypedMessageReceive()

@@ -43,7 +43,6 @@ namespace StandIns.EvsarixA
 			Callbacks.Reset();
 			Objects.Reset();
 			Core.Reset();
-			TextMessages.Text = null;
 			Banners.Reset();
 			Takeovers.Reset();
 			AppStates.Reset();
