@@ -44,10 +44,10 @@ namespace Evsarix.Tests
 		}
 
 		// Quits and starts the game again on the same data folder, as a player who reopens it.
-		public void Restart(string scene = null)
+		public void Restart(string scene = null, bool debugConsole = false)
 		{
 			session.Execute("quit");
-			Start(scene, false);
+			Start(scene, debugConsole);
 		}
 
 		public void Dispose()

@@ -43,6 +43,22 @@ namespace Evsarix.Tests
 			Assert.Contains("views on: Title\n", game.Screen().Replace("\r", ""));
 		}
 
+		// Quitting destroys the scene: no destroyed view or controller stays a handler of the player's
+		// values' events, and the next game's start shows its blackout once.
+		[Fact]
+		public void AfterARestartNoDestroyedObjectHearsTheGamesEvents()
+		{
+			using var game = new GameHost();
+			GameDataManager.GetInstance().SetEnergy(4);
+			GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.AddEnergy);
+			game.Run("wait 0.5", "click Close", "click TapToStart", "wait 2");
+			game.Restart();
+			foreach (Delegate handlers in new Delegate[] { PlayerData.OnEnergyChanged, PlayerData.OnSoundVolumeChanged, PlayerData.OnCurrencyChanged, PlayerData.OnGemChanged })
+				Assert.DoesNotContain(handlers.GetInvocationList(), h => h.Target is UnityEngine.Object o && o == null);
+			string start = game.Run("click TapToStart", "wait 1");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(start, "AddView: UIViewType BlackOut"));
+		}
+
 		[Fact]
 		public void TheEscapeKeyPausesARunUnderThePauseOverlayAndResumeTakesItAway()
 		{

@@ -44,6 +44,9 @@ namespace Evsarix.Tests
 			Assert.Contains("views on: Mission", screen);
 			Assert.Contains("MissionRow(Clone)/Name: Spare Change?\nMissionRow(Clone)/Info: Collect 100 coins\nDone/Label: Done\n", screen.Replace("\r", ""));
 			Assert.Contains("MissionRow(Clone)/Name: Amateur Jogger\nMissionRow(Clone)/Info: Run 500 meters\nNotDone/Label: Open\n", screen.Replace("\r", ""));
+			// Opened again, the list scrolls again.
+			game.Run("click Back", "wait 0.5", "click Mission", "wait 0.5");
+			Assert.True(GameObject.Find("ScrollCamera").GetComponent<UIDraggableCamera>().enabled);
 		}
 
 		[Fact]
@@ -253,9 +256,11 @@ namespace Evsarix.Tests
 		{
 			using var game = new GameHost();
 			int distance = 0, coins = 0;
-			// Each run that ends is counted once: the next start adds nothing again.
+			// Each run that ends is counted once: neither a pause (the back key) nor the next start adds it again.
 			for (int run = 0; run < 2; run++) {
 				game.Run("click TapToStart");
+				if (run == 0)
+					game.Run("wait 2", "key Escape", "click Pause/Resume", "wait 4");
 				string over = RunToGameOver(game);
 				distance += int.Parse(over.Split("RunStats/Distance: ")[1].Split('\n')[0].TrimEnd('m', '\r'));
 				coins += int.Parse(over.Split("RunStats/Coins: ")[1].Split('\n')[0].Trim());

@@ -100,6 +100,9 @@ namespace Evsarix.Tests
 			Assert.Equal("", manager.GetAppStateData("worst", true));
 			Assert.Equal(new[] { AppStateStatusType.Complete, AppStateStatusType.Failed }, got);
 			Assert.DoesNotContain("Backup", game.Run("wait 0.5"));
+			// After a restart the value is read back before anything is saved.
+			game.Restart(EvsarixTestScene.Name);
+			Assert.Equal("7", EvsarixManager.GetInstance().GetAppStateData("best", true));
 		}
 
 		[Fact]
@@ -130,6 +133,18 @@ namespace Evsarix.Tests
 			HeadlessEngine.Reset();
 			Assert.DoesNotContain("Exception", game.Log.ToString().Substring(from));
 			Assert.Null(PushNotifications.getRegistrationId());
+		}
+
+		// A device the game already unregistered is not unregistered again when the game quits.
+		[Fact]
+		public void PushUnregisteredBeforeTheGameQuitsEndsCleanly()
+		{
+			using var game = new GameHost(EvsarixTestScene.Name);
+			EvsarixManager.GetInstance().UnRegisterNotifications(1);
+			int from = game.Log.GetStringBuilder().Length;
+			game.Run("quit");
+			HeadlessEngine.Reset();
+			Assert.DoesNotContain("Exception", game.Log.ToString().Substring(from));
 		}
 
 		[Fact]

@@ -203,9 +203,16 @@ namespace Evsarix.Tests
 				Assert.Equal(999999 + 100, data.GetCurrency());
 				Assert.Equal(999 + 5, data.GetGem());
 				Assert.Contains("[LogController] hello", log);
+				Assert.Contains("signature mismatch in method loadDefaultSuggestions", game.Run("type LogInput msg LogController loadDefaultSuggestions x"));
 				game.Run("hold Menu 1.5");
 				Assert.Contains("LogDisplay/Log: ", game.Screen());
 				Assert.Contains(HeadlessEngine.SceneObjects(), go => go.name == "Suggestion(Clone)" && go.GetComponent<LogSuggestionButton>().label.text == "add coins ");
+				// The grant at a game start lowers no balance that is already above it.
+				data.SetGem(5000);
+				data.SetCurrency(2000000);
+				game.Restart(debugConsole: true);
+				Assert.Equal(5000, GameDataManager.GetInstance().GetGem());
+				Assert.Equal(2000000, GameDataManager.GetInstance().GetCurrency());
 			} finally {
 				// The console's grant at every game start is a handler of a static event: it would outlive this game in the test process.
 				FieldInfo onGameInit = typeof(GameController).GetField("OnGameInit", BindingFlags.Static | BindingFlags.NonPublic);

@@ -35,7 +35,7 @@ namespace Evsarix.Tests
 			Assert.Equal(5, Data.GetPowerupMagnet());
 			Assert.Equal(20000 - 500 - 2000 - 4500 - 8000, Data.GetCurrency());
 			Assert.DoesNotContain("Upgrade_Magnet/Cost", game.Screen());
-			game.Run("click Upgrade_Magnet");
+			Assert.DoesNotContain("Exception", game.Run("click Upgrade_Magnet"));
 			Assert.Equal(5, Data.GetPowerupMagnet());
 			Assert.Equal(5000, Data.GetCurrency());
 			Open(game, GuiEvents.GuiEventType.MainMenu);
@@ -168,6 +168,10 @@ namespace Evsarix.Tests
 			Assert.Equal(2, shop.getCurrentCharacterPos());
 			game.Run("swipe right", "click Previous");
 			Assert.Equal(0, shop.getCurrentCharacterPos());
+			// The title music fades out and the store's music plays.
+			game.Run("wait 3");
+			Assert.Equal("bgm_shop", AudioController.GetInstance().audio.clip.name);
+			Assert.True(AudioController.GetInstance().audio.isPlaying);
 		}
 
 		[Fact]

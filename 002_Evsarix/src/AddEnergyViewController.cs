@@ -17,6 +17,10 @@ public class AddEnergyViewController : MonoBehaviour {
 		ResetCounter(energy);
 	}
 
+	void OnDestroy () {
+		PlayerData.OnEnergyChanged -= ResetCounter;
+	}
+
 	void ResetCounter (int c) {
 		int energy = c;
 		

@@ -143,7 +143,7 @@ public class AudioController : MonoBehaviour {
             if (!string.IsNullOrEmpty(_nextMusic))
             {   
                 this.audio.clip = AudioContainer.getMusic(_nextMusic);
-                                
+                this.audio.Play();
                 _isFadingInMusic = true;
             }
             _isFadingOutMusic = false;

@@ -39,6 +39,7 @@ public class CageController : MonoBehaviour {
     {
         GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
         PlayerController.OnStartAnimation -= onPlayerStartedAnimation;
+        PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
     }
 
     void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)

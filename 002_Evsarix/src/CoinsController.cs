@@ -257,6 +257,12 @@ public class CoinsController : MonoBehaviour
 		// Takes the saved volume once at start; later changes arrive through onSoundVolumeChanged.
 		audio.volume = gameDataManager.GetSettingSoundVolume();
 	}
+
+	void OnDestroy()
+	{
+		CoinController.CoinEvent -= coinEvent;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
+	}
 	
 	void onSoundVolumeChanged(float v)
 	{

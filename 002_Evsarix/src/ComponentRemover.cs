@@ -22,8 +22,9 @@ public class ComponentRemover : MonoBehaviour {
 	void RemoveAllComponents() {
 		//Fill the componentCollection array with all components attached to this gameobject.
 		componentCollection = GetComponents(typeof(Component));
-		//Loop through them all
-		foreach (Component foo in componentCollection){
+		//Loop through them all, last first: a component that another one requires was added before it
+		for (int i = componentCollection.Length - 1; i >= 0; i--){
+			Component foo = componentCollection[i];
 			if (foo is Transform) {
 				//Transforms are kept
 				Debug.Log("dnt delete transform");

@@ -18,6 +18,10 @@ public class EnergyViewController : MonoBehaviour {
 		_cachedEnergy = gameDataManager.GetEnergy();
         setElements(_cachedEnergy);
 	}
+
+	void OnDestroy() {
+		PlayerData.OnEnergyChanged -= setElements;
+	}
 	
 	private void setElements(int energy) {
         _cachedEnergy = energy;

@@ -188,10 +188,7 @@ public class EvsarixUnityDemo : MonoBehaviour, MyCallback.IColorizedOutput
 		GUILayout.Space(20);
         if (GUILayout.Button("Snapshot and\nUpload Photo", GUILayout.MinHeight(buttonHeight)))
         {
-			Application.CaptureScreenshot("Screenshot.png");
-			Hashtable parameter = new Hashtable();
-			parameter.Add("message", "Evsarix Demo Upload Photo Message");
-			Evsarix.Facebook.Facebook.ExecuteUploadPhotoApi(Application.persistentDataPath+"/Screenshot.png", parameter, new Hashtable());
+			StartCoroutine(SnapshotAndUploadPhoto());
         }
 		GUILayout.EndHorizontal();
 
@@ -477,8 +474,8 @@ public class EvsarixUnityDemo : MonoBehaviour, MyCallback.IColorizedOutput
         }
 		GUILayout.EndHorizontal();
 
-		GUILayout.EndScrollView();
 		GUILayout.EndVertical();
+		GUILayout.EndScrollView();
 
 		GUILayout.Space(20);
 		textAreaScrollPosition = GUILayout.BeginScrollView (textAreaScrollPosition, HorizontalScrollbarStyle, VerticalScrollbarStyle);
@@ -486,6 +483,21 @@ public class EvsarixUnityDemo : MonoBehaviour, MyCallback.IColorizedOutput
 		GUILayout.EndScrollView();
 		GUILayout.Space(20);
 		GUILayout.EndHorizontal();
+	}
+
+	// The screenshot is written after the frame ends: the upload waits until the new file is there.
+	IEnumerator SnapshotAndUploadPhoto()
+	{
+		string path = Application.persistentDataPath+"/Screenshot.png";
+		System.IO.File.Delete(path);
+		Application.CaptureScreenshot("Screenshot.png");
+		while (!System.IO.File.Exists(path))
+		{
+			yield return null;
+		}
+		Hashtable parameter = new Hashtable();
+		parameter.Add("message", "Evsarix Demo Upload Photo Message");
+		Evsarix.Facebook.Facebook.ExecuteUploadPhotoApi(path, parameter, new Hashtable());
 	}
 
 	public void print(string text, string color)

@@ -83,6 +83,10 @@ public class GameController : MonoBehaviour
     private bool _playerInitialised = false;
     private bool _isPreparingRun = false;
     private int _numGamesPlayed = 0;
+    // What updateStats already credited for this run (it runs at pause and again at the run's end).
+    private bool _runCredited;
+    private int _creditedCoins;
+    private int _creditedDistance;
     private bool _isShowingAD;
     private int _CurrentCoins
     {
@@ -1472,6 +1476,9 @@ public class GameController : MonoBehaviour
         _CurrentStamina = GlobalSettings.GetInstance().staminaPerGame;
 
         _CurrentDistanceRun = 0;
+        _runCredited = false;
+        _creditedCoins = 0;
+        _creditedDistance = 0;
         _NormalCoinsCollected = 0;
         _CoinsToNextStarSegment = 0;
         _StarSegmentLevel = 0;
@@ -1983,10 +1990,10 @@ public class GameController : MonoBehaviour
         gameDataManager.SetCurrentDistanceRun(_CurrentDistanceRun);
         gameDataManager.SetCurrentMultiplier(currentMultiplier);
 
-        gameDataManager.UpdateTotalGames(1);
-        gameDataManager.UpdateCurrency(_CurrentCoins);
-        gameDataManager.UpdateTotalCoins(_CurrentCoins);
-        gameDataManager.UpdateGem(1);
+        gameDataManager.UpdateTotalGames(_runCredited ? 0 : 1);
+        gameDataManager.UpdateCurrency(_CurrentCoins - _creditedCoins);
+        gameDataManager.UpdateTotalCoins(_CurrentCoins - _creditedCoins);
+        gameDataManager.UpdateGem(_runCredited ? 0 : 1);
 
 
         if (_CurrentCoins > highestCoins)
@@ -2006,8 +2013,11 @@ public class GameController : MonoBehaviour
         {
             gameDataManager.SetLongestRun(_CurrentDistanceRun);
         }
-        gameDataManager.UpdateTotalDistance(_CurrentDistanceRun);
+        gameDataManager.UpdateTotalDistance(_CurrentDistanceRun - _creditedDistance);
         gameDataManager.SetLastRun(_CurrentDistanceRun);
+        _runCredited = true;
+        _creditedCoins = _CurrentCoins;
+        _creditedDistance = _CurrentDistanceRun;
         if (_AchievedMissionCount > highestMultiplier)
         {
             gameDataManager.SetHighestMultiplier(_AchievedMissionCount);
@@ -2484,7 +2494,7 @@ public class GameController : MonoBehaviour
         }
         else if (_CurrentScore < 100000000)
         {
-            return "75000000 - 999999999";
+            return "75000000 - 99999999";
         }
         else if (_CurrentScore < 250000000)
         {

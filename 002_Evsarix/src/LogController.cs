@@ -53,8 +53,8 @@ public class LogController : MonoBehaviour {
 		avoidSuggestions = GetAllMethods(this.suggestionParent.gameObject);
 
 		GameController.OnGameInit += () => {
-			this.gameDataManager.SetGem(999); 
-			this.gameDataManager.SetCurrency(999999);
+			this.gameDataManager.SetGem(Mathf.Max(999, this.gameDataManager.GetGem())); 
+			this.gameDataManager.SetCurrency(Mathf.Max(999999, this.gameDataManager.GetCurrency()));
 		};
 	}
 	
@@ -364,14 +364,14 @@ public class LogController : MonoBehaviour {
 							break;
 						}
 					}
-					else
+					else if(mParam.Length > 0)
 					{
 						trySuccess = true;
 
 
 						matchedMethodInfo = item;
 
-						int p1Index = this.uiLabel_message.text.IndexOf(ss[3]);
+						int p1Index = this.uiLabel_message.text.IndexOf(ss[3], ss[0].Length + ss[1].Length + ss[2].Length + 3);
 						string parse = this.uiLabel_message.text.Substring(p1Index);
 						Log("param type is " + mParam[0].ParameterType.ToString());
 
@@ -396,7 +396,11 @@ public class LogController : MonoBehaviour {
 						}
 						else if (mParam[0].ParameterType.IsEnum)
 						{
-							object result = System.Enum.Parse(mParam[0].ParameterType, parse, true);
+							object result = null;
+							try
+							{ result = System.Enum.Parse(mParam[0].ParameterType, parse, true); }
+							catch (System.ArgumentException)
+							{ trySuccess = false; }
 
 							if(result != null)
 							{
@@ -678,7 +682,7 @@ public class LogController : MonoBehaviour {
 		SortedList<string, string> sl = new SortedList<string, string>();
 		for(int i=0;i<dis.Count;++i)
 		{
-			sl.Add(dis[i],sug[i]);
+			sl[dis[i]] = sug[i];
 		}
 
 		removeSuggestions();

@@ -150,6 +150,10 @@ public class MenuController : MonoBehaviour {
 			              UIViewType.Title);
 	}
 	
+	// The handlers below are kept so that removeListeners can take them off the static events.
+	private System.Action<int> _onCurrencyChanged, _onGemChanged, _onUtilsAhead1000Changed, _onUtilsAhead2500Changed, _onUtilsResurrectChanged, _onEnergyChanged;
+	private System.Action<float> _onStaminaChanged, _onStaminaPerGameChanged;
+
 	private void addListeners() {
 		Debug.Log("[MenuController] AddEventListener  ");
 		GameController.OnComboBonusRequirementChanged += HandleGameControllerOnComboBonusRequirementChanged;
@@ -167,39 +171,39 @@ public class MenuController : MonoBehaviour {
 		GameController.OnResurrectVisible += HandleGameControllerOnResurrectVisible;
 		GameController.OnStarSegmentLevelChanged += HandleGameControllerOnStarSegmentLevelChanged;
 		GameController.OnGameStateChanged += HandleGameControllerOnGameStateChanged;
-		PlayerData.OnCurrencyChanged += (obj) => {
+		PlayerData.OnCurrencyChanged += _onCurrencyChanged = (obj) => {
 			changeProperty(UIPropertyType.int_OwnedCoins,
 			               obj);
 			if(GameController.GetInstance().currentGameState == GameController.gameState.askForContinue)
 				updateContinueInfo();
 		};
-		PlayerData.OnGemChanged += (obj) => {
+		PlayerData.OnGemChanged += _onGemChanged = (obj) => {
 			changeProperty(UIPropertyType.int_OwnedGems,
 			               obj);
 			if(GameController.GetInstance().currentGameState == GameController.gameState.askForContinue)
 				updateContinueInfo();
 		};
-		PlayerData.OnUtilsAhead1000Changed += (obj) => {
+		PlayerData.OnUtilsAhead1000Changed += _onUtilsAhead1000Changed = (obj) => {
 			changeProperty(UIPropertyType.int_UtilsAhead1000,
 			               obj);
 		};
-		PlayerData.OnUtilsAhead2500Changed += (obj) => {
+		PlayerData.OnUtilsAhead2500Changed += _onUtilsAhead2500Changed = (obj) => {
 			changeProperty(UIPropertyType.int_UtilsAhead2500,
 			               obj);
 		};
-		PlayerData.OnUtilsResurrectChanged += (obj) => {
+		PlayerData.OnUtilsResurrectChanged += _onUtilsResurrectChanged = (obj) => {
 			changeProperty(UIPropertyType.int_UtilsResurrect,
 			               obj);
 		};
-		PlayerData.OnEnergyChanged += (obj) => {
+		PlayerData.OnEnergyChanged += _onEnergyChanged = (obj) => {
 			changeProperty(UIPropertyType.int_energy,
 			               obj);
 		};
-		GameController.OnStaminaChanged += (obj) => {
+		GameController.OnStaminaChanged += _onStaminaChanged = (obj) => {
 			changeProperty(UIPropertyType.float_CurrentStamina,
 						   obj);
 		};
-		GlobalSettings.StaminaPerGameChanged += (obj) => {
+		GlobalSettings.StaminaPerGameChanged += _onStaminaPerGameChanged = (obj) => {
 			changeProperty(UIPropertyType.float_TotalStamina,
 						   obj);
 		};
@@ -371,6 +375,14 @@ public class MenuController : MonoBehaviour {
 		GameController.OnResurrectVisible -= HandleGameControllerOnResurrectVisible;
 		GameController.OnStarSegmentLevelChanged -= HandleGameControllerOnStarSegmentLevelChanged;
 		GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
+		PlayerData.OnCurrencyChanged -= _onCurrencyChanged;
+		PlayerData.OnGemChanged -= _onGemChanged;
+		PlayerData.OnUtilsAhead1000Changed -= _onUtilsAhead1000Changed;
+		PlayerData.OnUtilsAhead2500Changed -= _onUtilsAhead2500Changed;
+		PlayerData.OnUtilsResurrectChanged -= _onUtilsResurrectChanged;
+		PlayerData.OnEnergyChanged -= _onEnergyChanged;
+		GameController.OnStaminaChanged -= _onStaminaChanged;
+		GlobalSettings.StaminaPerGameChanged -= _onStaminaPerGameChanged;
 	}
 	
 	private void addProperty(UIPropertyType property, object obj) {

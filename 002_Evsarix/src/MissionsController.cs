@@ -115,6 +115,7 @@ public class MissionsController : UnityEngine.MonoBehaviour{
 		GameController.OnPrepareRun -= onPrepareRun;
 		
 		GameController.OnGameFinishedDistance -= HandleGameControllerOnGameFinishedDistance;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
 	}
 	
 	private void onPrepareRun(){

@@ -33,6 +33,11 @@ public class PowerupController : MonoBehaviour
 
 		audio.volume = gameDataManager.GetSettingSoundVolume();
 	}
+	void OnDestroy()
+	{
+		PlayerController.PlayerEvent -= playerEvent;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
+	}
 	private void onSoundVolumeChanged(float v)
 	{
 		audio.volume = v;
@@ -53,7 +58,7 @@ public class PowerupController : MonoBehaviour
 				{
 					transform.localPosition = new Vector3(transform.localPosition.x,
 					                                      Mathf.Lerp (transform.localPosition.y,
-					                                                  GlobalSettings.GetInstance().flightHeight + 1.13f,
+					                                                  GlobalSettings.GetInstance().flightHeight + 0.33f,
 					                                                  Time.deltaTime * GlobalSettings.GetInstance()._coinFlightLerp),
 					                                      transform.localPosition.z);					
 				}

@@ -78,7 +78,7 @@ public class StorePowerup : MonoBehaviour {
                 level = gameDataManager.GetPowerupBoost();
                 if (level == 0)
                 {
-                    gameDataManager.UpdatePowerupBoost(1);
+                    level = gameDataManager.UpdatePowerupBoost(1);
                 }
 				break;
 			case PowerupsController.PowerupType.CoinValue:
@@ -86,7 +86,7 @@ public class StorePowerup : MonoBehaviour {
                 level = gameDataManager.GetPowerupCoinValues();
                 if (level == 0)
                 {
-                    gameDataManager.UpdatePowerupCoinValues(1);
+                    level = gameDataManager.UpdatePowerupCoinValues(1);
                 }
 				break;
 			case PowerupsController.PowerupType.Invisible:
@@ -94,7 +94,7 @@ public class StorePowerup : MonoBehaviour {
                 level = gameDataManager.GetPowerupInvisibility();
                 if (level == 0)
                 {
-                    gameDataManager.UpdatePowerupInvisibility(1);
+                    level = gameDataManager.UpdatePowerupInvisibility(1);
                 }
 				break;
 			case PowerupsController.PowerupType.Magnet:
@@ -102,7 +102,7 @@ public class StorePowerup : MonoBehaviour {
                 level = gameDataManager.GetPowerupMagnet();
                 if (level == 0)
                 {
-                    gameDataManager.UpdatePowerupMagnet(1);
+                    level = gameDataManager.UpdatePowerupMagnet(1);
                 }
 				break;
 			case PowerupsController.PowerupType.MegaCoin:
@@ -110,7 +110,7 @@ public class StorePowerup : MonoBehaviour {
                 level = gameDataManager.GetPowerupMegaCoin();
                 if(level == 0)
                 {
-                    gameDataManager.UpdatePowerupMegaCoin(1);
+                    level = gameDataManager.UpdatePowerupMegaCoin(1);
                 }
 				break;
 		}
@@ -166,6 +166,10 @@ public class StorePowerup : MonoBehaviour {
 	void OnClick()
 	{
         PowerupMapping map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType, getPowerupLevel());
+        if (map == null)
+        {
+            return;
+        }
         int coins = gameDataManager.GetCurrency();
         
         if (coins >= map.cost)
@@ -220,27 +224,27 @@ public class StorePowerup : MonoBehaviour {
         int level = getPowerupLevel();
 		if(_power1 != null)
 		{
-			_power1.SetActive(level > 1);
+			_power1.SetActive(level >= 1);
 		}
 		
 		if(_power2 != null)
 		{
-			_power2.SetActive(level > 2);
+			_power2.SetActive(level >= 2);
 		}
 		
 		if(_power3 != null)
 		{
-			_power3.SetActive(level > 3);
+			_power3.SetActive(level >= 3);
 		}
 		
 		if(_power4 != null)
 		{
-			_power4.SetActive(level > 4);
+			_power4.SetActive(level >= 4);
 		}
 		
 		if(_power5 != null)
 		{
-			_power5.SetActive(level > 5);
+			_power5.SetActive(level >= 5);
 		}
 		
 		// set cost

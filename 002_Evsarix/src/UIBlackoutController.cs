@@ -7,6 +7,11 @@ public class UIBlackoutController : MonoBehaviour
         GameController.OnGameStarted += onGameStarted;
     }
 
+    void OnDestroy()
+    {
+        GameController.OnGameStarted -= onGameStarted;
+    }
+
     void onGameStarted()
     {
         MenuController.GetInstance().AddView(UIViewType.BlackOut);

@@ -28,6 +28,10 @@ public class UIViewComponent : MonoBehaviour
     [ContextMenu("Enable All")]
     void enableAll()
     {
+        if (allComponents == null)
+        {
+            allComponents = FindObjectsOfType(typeof(UIViewComponent)) as UIViewComponent[];
+        }
         foreach (UIViewComponent viewComponent in allComponents)
         {
             viewComponent.gameObject.SetActive(true);
@@ -159,6 +163,22 @@ public class UIViewComponent : MonoBehaviour
             foreach (UITweener tween in tempKeys)
             {
                 this._onTweensOngoingState[tween] = true;
+            }
+
+            // Without on-tweens the view is shown at once, so its transition has finished.
+            if (onTweens.Length == 0)
+            {
+                for (int i = 0; i < dragCameras.Count; i++)
+                {
+                    dragCameras[i].momentumAmount = momentumValues[i];
+                    dragCameras[i].enabled = true;
+                }
+
+                foreach (UIViewType viewType in belongsView)
+                {
+                    if (OnTransitionFinished_on != null)
+                        OnTransitionFinished_on(viewType);
+                }
             }
         }
 

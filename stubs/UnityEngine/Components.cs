@@ -185,7 +185,7 @@ namespace UnityEngine
 	// Plays nothing; isPlaying is true for the clip's length after Play (or until Stop) and always while looping.
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
+		AudioClip m_Clip;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
@@ -194,6 +194,13 @@ namespace UnityEngine
 
 		bool m_Playing;
 		double m_StartedAt;
+
+		// As in Unity, a new clip stops the source.
+		public AudioClip clip
+		{
+			get { return m_Clip; }
+			set { m_Clip = value; m_Playing = false; }
+		}
 
 		public bool isPlaying
 		{

@@ -133,6 +133,11 @@ namespace CYNEVEL
 					return string.Empty;
 				}
 			} else {
+				if (localAppState == null) 
+				{
+					localAppState = AppStates.getDefaultAppState();
+				}
+
 				if (localAppState != null) 
 				{
 					if (localAppState.containsKey(datakey)) {

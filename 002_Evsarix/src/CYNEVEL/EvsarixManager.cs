@@ -75,10 +75,14 @@ namespace CYNEVEL
 
 		private void OnDestroy()
 		{
-			UnRegisterNotification();
 			RemoveEventListener();
+			if (evsarixPushNotification != null)
+			{
+				UnRegisterNotification();
+			}
 			RemoveBannerAd();
 			RemoveTakeOverAd();
+			Callbacks.remove(evsarixVirtualGoods);
 		}
 
 		private void AddEventListener()
