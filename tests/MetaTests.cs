@@ -134,7 +134,7 @@ namespace Evsarix.Tests
 			Assert.Contains("Stamp1/Label: Stamp 1", screen);
 			Assert.DoesNotContain("Stamp2/Label", screen);
 			double next = (DateTime.Parse(Data.GetNextCollectStampTime()) - DateTime.Now).TotalSeconds;
-			Assert.InRange(next, 88630, 88641);
+			Assert.InRange(next, 86390, 86401);
 			game.Run("click Confirm", "click DailyBonus", "wait 1");
 			Assert.Equal(1, Data.GetNumCollectedStamp());
 			// A day later (the saved time rewritten), the debug key opens the view and the second stamp comes.

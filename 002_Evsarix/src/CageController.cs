@@ -128,6 +128,7 @@ public class CageController : MonoBehaviour {
             this.playIdle();
             return;
         }
+        _lastAlternateIndex = index;
         
         if (checkCanPlayAnimation())
         {

@@ -362,7 +362,7 @@ public class CameraController : MonoBehaviour
 	private void resetSkybox(){
 
 		if(_skybox != null){
-			if(RoadController.GetInstance().roadThemes[0].t_skybox != null){
+			if(RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox != null){
 	            for(int i=0; i< 4; i=i+1){
 	            	_skybox.material.SetTexture( shaderFaceParams[i], RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox);
 	            }
@@ -437,9 +437,9 @@ public class CameraController : MonoBehaviour
     {
         if (_cameraMode == cameraMode.game)
         {
-            _followDistanceX = followDistanceX_RUN;
-            _followDistanceY = followDistanceY_RUN;
-            _followDistanceZ = followDistanceZ_RUN;
+            _followDistanceX = gameCameraMode == GameCameraMode.Close ? followDistanceX_RUN_CLOSE : followDistanceX_RUN;
+            _followDistanceY = gameCameraMode == GameCameraMode.Close ? followDistanceY_RUN_CLOSE : followDistanceY_RUN;
+            _followDistanceZ = gameCameraMode == GameCameraMode.Close ? followDistanceZ_RUN_CLOSE : followDistanceZ_RUN;
             _lookAhead = lookAhead;
         }
 

@@ -215,9 +215,9 @@ public class CellCollider : MonoBehaviour {
 				{
 					if (player.tilt + _playerRadiusX <= lean2LeftFinal + lean2EdgeWidth || player.tilt - _playerRadiusX >= lean2RightFinal - lean2EdgeWidth)
 					{
-						if (!_hasStumbled1)
+						if (!_hasStumbled2)
 						{
-							_hasStumbled1 = true;
+							_hasStumbled2 = true;
 							result = PlayerController.playerCollisionResult.noLeanStumble;
 						}
 					}

@@ -80,6 +80,10 @@ public class ChangeUIAtlas : MonoBehaviour {
         allSprite = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
         for (int i = 0; i < allSprite.Length; i++)
         {
+            if (allSprite[i].atlas == null)
+            {
+                continue;
+            }
             if (!atlasMaps.ContainsKey(allSprite[i].atlas.name))
             {
                 atlasMaps.Add(allSprite[i].atlas.name, 0);
@@ -102,6 +106,10 @@ public class ChangeUIAtlas : MonoBehaviour {
         allLabel = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
         for (int i = 0; i < allLabel.Length; i++)
         {
+            if (allLabel[i].font == null)
+            {
+                continue;
+            }
             if (!fontMaps.ContainsKey(allLabel[i].font.name))
             {
                 fontMaps.Add(allLabel[i].font.name, 0);

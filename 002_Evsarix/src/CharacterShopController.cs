@@ -158,7 +158,7 @@ public class CharacterShopController : MonoBehaviour
 		    && newState == GameController.gameState.characterStore)
         {
 			enableShop(true);
-            toNormalMode();
+            updateCameraMode();
         }
 		else if (oldState == GameController.gameState.characterStore
 		         && newState != GameController.gameState.characterStore)

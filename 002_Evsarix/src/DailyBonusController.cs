@@ -187,7 +187,7 @@ public class DailyBonusController : MonoBehaviour {
 			
 			gameDataManager.UpdateNumCollectedStamp(1);
 			numStamp++;
-			gameDataManager.SetNextCollectStampTime(TimeManager.GetTargetDateTime(88640).ToString());
+			gameDataManager.SetNextCollectStampTime(TimeManager.GetTargetDateTime(86400).ToString());
 		}
 		
 		for(int i = 0; i < dialogInfo_Stamp.Length; i++)

@@ -83,8 +83,8 @@ public class EnergyController : MonoBehaviour
 					seconds += rechargeSec;
 					
 					gameDataManager.UpdateEnergy(1);
-					gameDataManager.SetEnergyChargeStartTime(TimeManager.GetCurrentDateTime().ToString());
-					_cachedChargeStartTime = TimeManager.GetCurrentDateTime();
+					_cachedChargeStartTime = _cachedChargeStartTime.AddSeconds(rechargeSec);
+					gameDataManager.SetEnergyChargeStartTime(_cachedChargeStartTime.ToString());
 				}
 			}
 		}

@@ -181,7 +181,7 @@ public class EventSystemController : MonoBehaviour
         if (ES2.Exists(path, LocalSaveConfig.ES2Config))
         {
 			eventUserData = ESXMLSerializer.Deserialize<EventUserData>("EventUserData");
-            return true;
+            return eventUserData != null;
         }
         return false;
     }

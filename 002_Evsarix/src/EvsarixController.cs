@@ -200,7 +200,7 @@ public class EvsarixController : MonoBehaviour {
 		// one is still draining.
 		if (!reportEventsRunning) {
 			reportEventsRunning = true;
-			yield return new WaitForFixedUpdate();
+			if (reportEventsWaitFrames) yield return new WaitForFixedUpdate();
 			
 			// Events are taken from the end, so queued a, b, c are sent as c, b, a; names added
 			// while draining are still picked up because Count is checked again.
@@ -285,7 +285,7 @@ public class EvsarixController : MonoBehaviour {
 	}
 	void OnApplicationQuit() {
 		// With waits off the loops drain without checking state or hold, including a run already
-		// in progress; the initial fixed-update yield still happens.
+		// in progress, and without the initial fixed-update yield.
 		reportEventsWaitFrames = false;
 		if (!reportEventsRunning) StartCoroutine(reportEvents());
 	}

@@ -165,7 +165,7 @@ public class EvsarixLogCallback
 
     public void OnAppStateBackupFail (string owner, AppStateException e)
     {
-        Log ("white", MethodBase.GetCurrentMethod (), owner);
+        Log ("white", MethodBase.GetCurrentMethod (), owner, e);
     }
 
     public void OnAppStateRestoreComplete (string owner)
@@ -264,7 +264,7 @@ public class EvsarixLogCallback
 
     public void OnFacebookDialogFail (System.Exception e, Hashtable cargo)
     {
-        Log ("red", MethodBase.GetCurrentMethod (), cargo);
+        Log ("red", MethodBase.GetCurrentMethod (), e, cargo);
     }
 
     public void OnFacebookDialogCancel (Hashtable cargo)

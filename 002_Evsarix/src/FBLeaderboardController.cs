@@ -338,6 +338,7 @@ public class FBLeaderboardController : MonoBehaviour, Evsarix.Facebook.IFacebook
 									OnThumbnailGet(fbID, www_img.texture);
 								}
 							}
+							www_img.Dispose();
 						}
 					}
 					else
@@ -356,6 +357,7 @@ public class FBLeaderboardController : MonoBehaviour, Evsarix.Facebook.IFacebook
 			Debug.Log(www.error);
 			LogController.Log("www error: " + www.error);
 		}
+		www.Dispose();
 	}
 	
 	#endregion

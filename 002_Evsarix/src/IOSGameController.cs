@@ -29,6 +29,7 @@ public class IOSGameController : MonoBehaviour {
 		
 		DontDestroyOnLoad(this.gameObject);
 		_instance = this;
+		addListener();
     }
 	
 	void addListener(){

@@ -180,6 +180,7 @@ public class InGameTutorController : MonoBehaviour {
                 _UILocalizeWithFont_tutorialDescSwipe.key = tutorDataToUse[i].descriptionKey;
                 _UILocalizeWithFont_tutorialDescSwipe.Localize();
                 // Will disable the tutor after 5 or 2 seconds. 
+				CancelInvoke("disableTutor");
 				if(i ==4 || i==5)
 				{
                 	Invoke("disableTutor", 5f);

@@ -130,7 +130,7 @@ public class InputController : MonoBehaviour {
 		}
 		
 		if(_currentFingerId == -1){
-			for( int i = 0; i < (!Application.isEditor?Input.touchCount:1); i++ ){
+			for( int i = 0; i < (!Application.isEditor?Input.touchCount:Mathf.Min(Input.touchCount, 1)); i++ ){
 				t = Input.touches[i];
 				if( GameController.GetInstance().currentGameState == GameController.gameState.characterStore )
 				{

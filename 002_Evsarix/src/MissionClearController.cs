@@ -95,8 +95,9 @@ public class MissionClearController : MonoBehaviour
                         clearTween[i].gameObject.SetActive(true);
                         clearTween[i].Reset();
                         clearTween[i].Play(true);
-                        AudioController.GetInstance().secondAudioTrack.PlayOneShot(AudioContainer.getAudioClip(missionClearSFX));
                     }
+                    if (len > 0)
+                        AudioController.GetInstance().secondAudioTrack.PlayOneShot(AudioContainer.getAudioClip(missionClearSFX));
                 }
                 else
                 {

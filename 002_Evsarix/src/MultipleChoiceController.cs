@@ -7,6 +7,7 @@ public class MultipleChoiceController {
     private static MultipleChoiceController _Instance;
 
     private string _countDownQuestionID;
+    private int _countDownRun;
 
     private MultipleChoiceController() {
     }
@@ -40,10 +41,11 @@ public class MultipleChoiceController {
 
     public IEnumerator startCountDown(string questionID) {
         _countDownQuestionID = questionID;
+        int run = ++_countDownRun;
         foreach (MultipleChoiceQA mcQA in multipleChoiceQAs) {
             if (mcQA.ID == questionID) {
                 float finishTime = Time.time + mcQA.timeOut;
-                while (Time.time <= finishTime && _countDownQuestionID == questionID) {
+                while (Time.time <= finishTime && _countDownQuestionID == questionID && _countDownRun == run) {
                     dispatchCountDown((int) Mathf.Round(finishTime - Time.time));
                     yield return null;
                 }

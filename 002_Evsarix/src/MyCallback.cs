@@ -162,7 +162,7 @@ public class MyCallback: IEvsarixCallback,
 
 	public void OnAppStateBackupFail(string owner, AppStateException e)
 	{
-		Log("white", MethodBase.GetCurrentMethod(), owner);
+		Log("white", MethodBase.GetCurrentMethod(), owner, e);
 	}
 	
 	public void OnAppStateRestoreComplete(string owner)

@@ -48,7 +48,7 @@ public class PPAController : MonoBehaviour {
 		firstTime = this.gameDataManager.GetFirstTimeLoginDate();
         Debug.Log("FirstTimeLoginDate " + firstTime.ToString());
         
-        int numSec24Hrs = 88640;
+        int numSec24Hrs = 86400;
 
         float durationSec;
         durationSec = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(firstTime)).TotalSeconds;

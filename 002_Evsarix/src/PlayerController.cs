@@ -459,6 +459,8 @@ public class PlayerController : MonoBehaviour
             {
                 if (animation[clipsRun[i].name].weight == 1 && animation[clipsRun[i].name].normalizedTime >= 1.0f)
                 {
+                    // A looping clip's time goes on past 1: the next cycle is counted from here.
+                    animation[clipsRun[i].name].normalizedTime -= 1.0f;
                     playRandomRunAnimation();
                     break;
                 }
@@ -752,6 +754,10 @@ public class PlayerController : MonoBehaviour
         _isBoosting = false;
         _angelic = 0;
         enableWings(false);		// Disable the wings object from any prior use of boost.
+        if (_bird)
+        {
+            Destroy(_bird);
+        }
     }
 
     /// <summary>
@@ -1874,6 +1880,7 @@ public class PlayerController : MonoBehaviour
         for (int j = 1; j < bootsAnimation.Count; j++)
         {
             bootsAnimation[j][name].speed = speed;
+            bootsAnimation[j][name].wrapMode = wm;
         }
     }
 

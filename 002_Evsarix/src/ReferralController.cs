@@ -251,7 +251,7 @@ public class ReferralController : MonoBehaviour {
 			return;
 		}
 
-		if (verifyReferralCode (s) && !PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty).Contains (s)) {
+		if (verifyReferralCode (s) && !PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty).ToUpper ().Contains (s.ToUpper ())) {
 		
 
 			string curSubmitCode = PlayerPrefs.HasKey ("REFERRAL_SubmittedCodes") ? PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty) + "_" : string.Empty;

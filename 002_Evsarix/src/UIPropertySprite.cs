@@ -38,6 +38,7 @@ public class UIPropertySprite : MonoBehaviour {
 			return;
 		if( !(val is string) ) {
 			Debug.LogError("value mismatch for type: " + type + ", expecting string");
+			return;
 		}
 		_sprite.name = val as string;
 		

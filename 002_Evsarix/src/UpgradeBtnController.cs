@@ -31,7 +31,7 @@ public class UpgradeBtnController : MonoBehaviour {
     private UpgradeMapping currentMapping;
     private CYNEVEL.GameDataManager gameDataManager;
     private CYNEVEL.ShopManager shopManager;
-    private static bool _openedInfoDesc = false;
+    private bool _openedInfoDesc = false;
     string itemOnBtnName = "UI_button_h_on";
     string itemOffBtnName = "UI_button_h_off";
     string infoDescOn = "UI_button_n_on";

@@ -60,8 +60,10 @@ namespace HTTP
     }
 
     public void Pop(string name) {
-      if (this.headers.ContainsKey(name)) {
-        headers.Remove(name);
+      foreach (string headerName in headers.Keys.ToList<string>()) {
+        if (string.Compare(name, headerName, true) == 0) {
+          headers.Remove(headerName);
+        }
       }
     }
 
