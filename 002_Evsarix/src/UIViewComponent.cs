@@ -168,17 +168,7 @@ public class UIViewComponent : MonoBehaviour
             // Without on-tweens the view is shown at once, so its transition has finished.
             if (onTweens.Length == 0)
             {
-                for (int i = 0; i < dragCameras.Count; i++)
-                {
-                    dragCameras[i].momentumAmount = momentumValues[i];
-                    dragCameras[i].enabled = true;
-                }
-
-                foreach (UIViewType viewType in belongsView)
-                {
-                    if (OnTransitionFinished_on != null)
-                        OnTransitionFinished_on(viewType);
-                }
+                onTransitionFinished();
             }
         }
 
@@ -263,6 +253,22 @@ public class UIViewComponent : MonoBehaviour
         }
     }
 
+    // The view is in: its drag cameras move again and the listeners hear that each of its views is shown.
+    void onTransitionFinished()
+    {
+        for (int i = 0; i < dragCameras.Count; i++)
+        {
+            dragCameras[i].momentumAmount = momentumValues[i];
+            dragCameras[i].enabled = true;
+        }
+
+        foreach (UIViewType viewType in belongsView)
+        {
+            if (OnTransitionFinished_on != null)
+                OnTransitionFinished_on(viewType);
+        }
+    }
+
     void onTweenFinished(UITweener tween)
     {
         if (this._onTweensOngoingState.ContainsKey(tween) && isOn)
@@ -281,17 +287,7 @@ public class UIViewComponent : MonoBehaviour
 
             if (onTweensFinished)
             {
-                for (int i = 0; i < dragCameras.Count; i++)
-                {
-                    dragCameras[i].momentumAmount = momentumValues[i];
-                    dragCameras[i].enabled = true;
-                }
-
-                foreach (UIViewType viewType in belongsView)
-                {
-                    if (OnTransitionFinished_on != null)
-                        OnTransitionFinished_on(viewType);
-                }
+                onTransitionFinished();
             }
         }
         else if (!isOn && this._offTweensOngoingState.ContainsKey(tween))
