@@ -13,7 +13,7 @@ namespace Evsarix
 		~BridgedObject ()
 		{
 			EvsarixGameObject.CurrentInstance?.RunOnMainThread (() => {
-				var objectManager = new AndroidJavaClass ("evsarix.unity.androidbridge.core.ObjectManager").CallStatic<AndroidJavaObject> ("getInstance");
+				var objectManager = new AndroidJavaClass (EvsarixConstant.AndroidObjectManagerClassName).CallStatic<AndroidJavaObject> ("getInstance");
 				objectManager.Call ("releaseObject", this.ObjectId);
 			} );
 		}

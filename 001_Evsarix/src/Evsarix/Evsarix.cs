@@ -53,8 +53,7 @@ namespace Evsarix
 
 		public DeviceId GetDeviceId ()
 		{
-			string deviceId = null;
-			deviceId = ReferenceManager.INSTANCE.GetAndroidJavaClass (AndroidEvsarixBridgeClass).CallStatic<string> ("getDeviceId");
+			string deviceId = ReferenceManager.INSTANCE.GetAndroidJavaClass (AndroidEvsarixBridgeClass).CallStatic<string> ("getDeviceId");
 			Hashtable deviceIdTable = MiniJSON.jsonDecode (deviceId) as Hashtable;
 			DeviceId deviceIdStuct = new DeviceId (){
 				InstallId = deviceIdTable.OptString ("installId"),
@@ -80,8 +79,7 @@ namespace Evsarix
 
 		public Hashtable GetCargo ()
 		{
-			string cargoJson = null;
-			cargoJson = ReferenceManager.INSTANCE.GetAndroidJavaClass (AndroidEvsarixBridgeClass).CallStatic<string> ("getCargo");
+			string cargoJson = ReferenceManager.INSTANCE.GetAndroidJavaClass (AndroidEvsarixBridgeClass).CallStatic<string> ("getCargo");
 			return MiniJSON.jsonDecode (cargoJson) as Hashtable;
 		}
 

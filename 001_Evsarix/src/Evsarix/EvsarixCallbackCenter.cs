@@ -34,12 +34,11 @@ namespace Evsarix
 				message.Add ("events", new ArrayList (events));
 				string text = MiniJSON.jsonEncode (message);
 
-				string objectGroupId = null;
-				objectGroupId = new AndroidJavaClass (AndroidEvsarixCallbackCenterBridgeClass).CallStatic<string> (setCallback ? "setCallback" : "addCallback", text.ToString ());
+				string objectGroupId = new AndroidJavaClass (AndroidEvsarixCallbackCenterBridgeClass).CallStatic<string> (setCallback ? "setCallback" : "addCallback", text);
 
 				if (objectGroupId != null) {
 					this.callbacks.Add (objectGroupId, evsarixCallback);
-					Debug.Log ("msg sent to bridge:" + text.ToString());
+					Debug.Log ("msg sent to bridge:" + text);
 					Debug.Log ("new callback added, objectGroupId:" + objectGroupId);
 				}
 				else {
@@ -52,18 +51,18 @@ namespace Evsarix
 
 		public void RemoveCallback (IEvsarixCallback evsarixCallback, params string[] events)
 		{
-			KeyValuePair<string, IEvsarixCallback> inter = this.callbacks.FirstOrDefault ((arg) => 
+			KeyValuePair<string, IEvsarixCallback> entry = this.callbacks.FirstOrDefault ((arg) => 
 				arg.Value == evsarixCallback
 			);
 
-			string objectGroupId = inter.Key;
+			string objectGroupId = entry.Key;
 			if (objectGroupId != null) {
 				this.callbacks.Remove (objectGroupId);
 				Hashtable removeCallbackMsg = new Hashtable ();
 				removeCallbackMsg.Add ("objectGroupId", objectGroupId);
 				removeCallbackMsg.Add ("events", new ArrayList (events));
 				string removeCallbackMsgStr = MiniJSON.jsonEncode (removeCallbackMsg);
-				new AndroidJavaClass (AndroidEvsarixCallbackCenterBridgeClass).CallStatic ("removeCallback", removeCallbackMsgStr.ToString ());
+				new AndroidJavaClass (AndroidEvsarixCallbackCenterBridgeClass).CallStatic ("removeCallback", removeCallbackMsgStr);
 			}
 		}
 

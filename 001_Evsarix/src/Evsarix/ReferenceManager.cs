@@ -44,9 +44,8 @@ namespace Evsarix
 
 		public AndroidJavaObject CurrentActivity {
 			get {
-				AndroidJavaClass undiClient = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = undiClient.GetStatic<AndroidJavaObject> ("currentActivity");
-				return currentActivity;
+				AndroidJavaClass unityPlayerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+				return unityPlayerClass.GetStatic<AndroidJavaObject> ("currentActivity");
 			}
 		}
 	}
