@@ -82,7 +82,7 @@ namespace Evsarix.VirtualStore {
 			// Relies on ProductPackageBundles being non-null, which holds for packages built by
 			// the helper's conversion; bundles are joined with commas.
 			return string.Format("[ProductPackage: Duration={0}, PackageId={1}, Name={2}, Description={3}, IsPromotion={4}, Image={5}, Cargo={6}, ProductPackageBundles={7}, Price={8}, AppStoreInfo={9}]",
-				Duration, PackageId, Name, Description, IsPromotion, Image, Cargo, string.Join(",", ProductPackageBundles.ConvertAll(new Converter<ProductPackageBundle, string>(obj => obj.ToString())).ToArray()), Price, AppStoreInfo
+				Duration, PackageId, Name, Description, IsPromotion, Image, Cargo, string.Join(",", ProductPackageBundles.ConvertAll(obj => obj.ToString()).ToArray()), Price, AppStoreInfo
 			);
 		}
 	}

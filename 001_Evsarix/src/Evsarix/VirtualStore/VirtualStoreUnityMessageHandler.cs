@@ -48,14 +48,14 @@ namespace Evsarix.VirtualStore {
 					int quantity = (int)((double)productMessage["quantity"]);
 					String source = productMessage.OptString("source");
 					Hashtable cargo = productMessage.OptTable("cargo");
-					Hashtable _attachment = productMessage.OptTable("attachment");
+					Hashtable attachmentTable = productMessage.OptTable("attachment");
 					// ToProduct swallows its own errors and returns null, so the message may carry
 					// a null Product rather than failing here.
 					Product product = VirtualStoreUnityMessageHelper.ToProduct(productMessage["product"]);
 
 					// The attachment is rebuilt from its own nested table, which has a separate
 					// cargo from the message's cargo read above.
-					Attachment attachment = new Attachment(_attachment.OptString("url"), _attachment.OptString("checksum"), _attachment.OptString("fileName"), _attachment.OptTable("cargo"));
+					Attachment attachment = new Attachment(attachmentTable.OptString("url"), attachmentTable.OptString("checksum"), attachmentTable.OptString("fileName"), attachmentTable.OptTable("cargo"));
 					ProductMessage pm = new ProductMessage(objectId, source, cargo, attachment, product, quantity);
 					callback.OnProductMessageReceive(pm);
 					break;

@@ -36,8 +36,7 @@ namespace Evsarix.VirtualStore {
 			Hashtable paramObj = evsarixUnityMessage.Params;
 			// Reads a single package table; any conversion failure comes back as null rather than
 			// as an exception.
-			object productPackages = paramObj["productPackage"];
-			return ToProductPackage(productPackages);
+			return ToProductPackage(paramObj["productPackage"]);
 		}
 
 		public static VirtualStoreException ExtractVirtualStoreException(EvsarixCallbackUnityMessage evsarixUnityMessage) {
@@ -89,8 +88,7 @@ namespace Evsarix.VirtualStore {
 				// A missing isPromotion becomes false. Duration is passed through as nullable, and
 				// ProductPackage maps null to long.MaxValue. ToProductPackageBundles never returns
 				// null, so the package always has a bundle list, possibly empty.
-				ProductPackage productPackage = new ProductPackage(productPackageTable.OptLong("duration"), productPackageTable.OptString("packageId"), productPackageTable.OptString("name"), productPackageTable.OptString("description"), productPackageTable.OptBool("isPromotion") ?? false, image, productPackageTable.OptTable("cargo"), ToProductPackageBundles(productPackageTable.OptArray("productPackageBundles")), productPackageTable.OptString("price"), ToAppStoreInfo(productPackageTable.OptTable("appStoreInfo")), productPackageTable.OptString("objectId"));
-				return productPackage;
+				return new ProductPackage(productPackageTable.OptLong("duration"), productPackageTable.OptString("packageId"), productPackageTable.OptString("name"), productPackageTable.OptString("description"), productPackageTable.OptBool("isPromotion") ?? false, image, productPackageTable.OptTable("cargo"), ToProductPackageBundles(productPackageTable.OptArray("productPackageBundles")), productPackageTable.OptString("price"), ToAppStoreInfo(productPackageTable.OptTable("appStoreInfo")), productPackageTable.OptString("objectId"));
 			} catch {
 				return null;
 			}
@@ -163,7 +161,7 @@ namespace Evsarix.VirtualStore {
 			// Writes the product id under the key "id", not "productId". The image is written as
 			// its original string, or null when the product has none, and the object id is not
 			// included.
-			Hashtable map = new Hashtable() {
+			return new Hashtable() {
 				{ "id", product.ProductId },
 				{ "productType", product.ProductType.ToString()},
 				{ "name", product.Name },
@@ -171,7 +169,6 @@ namespace Evsarix.VirtualStore {
 				{ "image", product.Image == null ? null : product.Image.OriginalString },
 				{ "cargo", product.Cargo }
 			};
-			return map;
 		}
 	}
 }
