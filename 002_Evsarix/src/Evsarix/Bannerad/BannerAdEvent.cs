@@ -30,16 +30,14 @@ namespace Evsarix.Bannerad
             // The native side answers with an int id rather than the callback itself, and
             // CallbackCenter maps that id back to a registered inline callback.
             var result = JniHelper.CallStatic<int>(_bridgeClassName, "getCallback___BannerAdCallback", GetObjectId());
-            var instance = CallbackCenter.GetInlineCallback<IBannerAdCallback>(result);
-            return instance;
+            return CallbackCenter.GetInlineCallback<IBannerAdCallback>(result);
         }
 
 
         public List<BannerAdException> getExceptions() 
         {
             var result = JniHelper.CallStatic<String>(_bridgeClassName, "getExceptions___List", GetObjectId());
-            var instance = JsonHelper.Deserialize<List<BannerAdException>>(result);
-            return instance;
+            return JsonHelper.Deserialize<List<BannerAdException>>(result);
         }
 
 
@@ -48,24 +46,21 @@ namespace Evsarix.Bannerad
             var result = JniHelper.CallStatic<int>(_bridgeClassName, "getBannerAdSize___BannerAdSize", GetObjectId());
             // The size travels as an int through SerializationHelper, while the exceptions,
             // Dimension and cargo travel as JSON strings.
-            var instance = SerializationHelper.Deserialize<BannerAdSize>(result);
-            return instance;
+            return SerializationHelper.Deserialize<BannerAdSize>(result);
         }
 
 
         public Dimension getBannerSizeDimension() 
         {
             var result = JniHelper.CallStatic<String>(_bridgeClassName, "getBannerSizeDimension___Dimension", GetObjectId());
-            var instance = JsonHelper.Deserialize<Dimension>(result);
-            return instance;
+            return JsonHelper.Deserialize<Dimension>(result);
         }
 
 
         public JsonObject getCargo() 
         {
             var result = JniHelper.CallStatic<String>(_bridgeClassName, "getCargo___JSONObject", GetObjectId());
-            var instance = JsonHelper.Deserialize<JsonObject>(result);
-            return instance;
+            return JsonHelper.Deserialize<JsonObject>(result);
         }
 
 
@@ -87,8 +82,7 @@ namespace Evsarix.Bannerad
         {
             var result = JniHelper.CallStatic<String>(_bridgeClassName, "getEvent___String", GetObjectId());
             // The event name arrives as a plain string and needs no conversion.
-            var instance = result;
-            return instance;
+            return result;
         }        
     }
 }

@@ -80,7 +80,7 @@ namespace Evsarix.Bannerad.Bridge
 		DebugUtil.Log("IBannerAdCallbackProxy.onInitBannerAd");
 		try
 		{
-			BannerAdEvent _bannerAdEvent = (BannerAdEvent) JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
+			BannerAdEvent _bannerAdEvent = JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
 			// Init and load go through InvokeCallbackSync, unlike dismiss and fail below, which
 			// use InvokeCallback with false.
 			CallbackCenter.InvokeCallbackSync<IBannerAdCallback>(callbackType, callbackId, delegate(IBannerAdCallback instance) { instance.onInitBannerAd(_bannerAdEvent); });
@@ -96,8 +96,8 @@ namespace Evsarix.Bannerad.Bridge
 		DebugUtil.Log("IBannerAdCallbackProxy.onLoadBannerAd");
 		try
 		{
-			BannerAdEvent _bannerAdEvent = (BannerAdEvent) JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
-			BannerAdResponse _bannerAdResponse = (BannerAdResponse) JsonHelper.Deserialize< BannerAdResponse>(bannerAdResponse);
+			BannerAdEvent _bannerAdEvent = JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
+			BannerAdResponse _bannerAdResponse = JsonHelper.Deserialize< BannerAdResponse>(bannerAdResponse);
 			CallbackCenter.InvokeCallbackSync<IBannerAdCallback>(callbackType, callbackId, delegate(IBannerAdCallback instance) { instance.onLoadBannerAd(_bannerAdEvent,_bannerAdResponse); });
 		}
 		catch(Exception e)
@@ -111,7 +111,7 @@ namespace Evsarix.Bannerad.Bridge
 		DebugUtil.Log("IBannerAdCallbackProxy.onDismissBannerAd");
 		try
 		{
-			BannerAdEvent _bannerAdEvent = (BannerAdEvent) JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
+			BannerAdEvent _bannerAdEvent = JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
 			CallbackCenter.InvokeCallback<IBannerAdCallback>(callbackType, callbackId, delegate(IBannerAdCallback instance) { instance.onDismissBannerAd(_bannerAdEvent); }, false);
 		}
 		catch(Exception e)
@@ -125,9 +125,9 @@ namespace Evsarix.Bannerad.Bridge
 		DebugUtil.Log("IBannerAdCallbackProxy.onFailBannerAd");
 		try
 		{
-			BannerAdEvent _bannerAdEvent = (BannerAdEvent) JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
+			BannerAdEvent _bannerAdEvent = JsonHelper.Deserialize< BannerAdEvent>(bannerAdEvent);
 			// The error arrives as JSON and is rebuilt as a EvsarixException before delivery.
-			EvsarixException _e = (EvsarixException) JsonHelper.Deserialize< EvsarixException>(e);
+			EvsarixException _e = JsonHelper.Deserialize< EvsarixException>(e);
 			CallbackCenter.InvokeCallback<IBannerAdCallback>(callbackType, callbackId, delegate(IBannerAdCallback instance) { instance.onFailBannerAd(_bannerAdEvent,_e); }, false);
 		}
 		catch(Exception ex)
