@@ -189,9 +189,9 @@ namespace CYNEVEL
 			DispatchTakeOverAdStatusChange(TakeOverAdStatusType.End);
 		}
 		
-		private void DispatchTakeOverAdStatusChange(TakeOverAdStatusType takeOverBannerAdStatusType){
+		private void DispatchTakeOverAdStatusChange(TakeOverAdStatusType takeOverAdStatusType){
 			if(TakeOverBannerAdStatusChange != null){
-				TakeOverBannerAdStatusChange(takeOverBannerAdStatusType);
+				TakeOverBannerAdStatusChange(takeOverAdStatusType);
 			}
 		}
 	}
