@@ -589,11 +589,11 @@ public class GameController : MonoBehaviour
         gameDataManager.UpdateGem(100);
     }
 
-    void OnApplicationFocus(bool b)
+    void OnApplicationFocus(bool hasFocus)
     {
         int currency = gameDataManager.GetCurrency();
 
-        if (b)
+        if (hasFocus)
         {
             if (currentGameState == gameState.gameOver)
             {
@@ -1311,9 +1311,9 @@ public class GameController : MonoBehaviour
 
         if (go_StarUpgradeEff[_StarSegmentLevel] != null)
         {
-            GameObject myOB = (GameObject)Instantiate(go_StarUpgradeEff[_StarSegmentLevel]);
-            myOB.transform.parent = tran_StarUpgrade;
-            myOB.transform.localPosition = Vector3.zero;
+            GameObject starUpgradeEffect = (GameObject)Instantiate(go_StarUpgradeEff[_StarSegmentLevel]);
+            starUpgradeEffect.transform.parent = tran_StarUpgrade;
+            starUpgradeEffect.transform.localPosition = Vector3.zero;
         }
 
         uiLabel_ComboSoreAdd.color = new Color(1, 1, 1, 1);
@@ -2902,9 +2902,9 @@ public class GameController : MonoBehaviour
     }
 
     #region IOS
-    void alertButtonClickedEvent(string str)
+    void alertButtonClickedEvent(string buttonText)
     {
-        DialogController.OnDialogClicked(str);
+        DialogController.OnDialogClicked(buttonText);
     }
 
     void alertCancelledEvent()
