@@ -76,7 +76,7 @@ public class MenuController : MonoBehaviour {
 		addProperty(UIPropertyType.float_CoinComboBonusRequirement,
 		            (float)GameController.GetInstance().comboBonusRequirement[1]);
 		addProperty(UIPropertyType.float_CoinsToNextStarSegment,
-		            (float)0);
+		            0f);
 		addProperty(UIPropertyType.string_Coins,
 		            GameController.GetInstance().currentCoins.ToString("D4"));
 		addProperty(UIPropertyType.string_Score,
@@ -415,7 +415,7 @@ public class MenuController : MonoBehaviour {
 		
 		if(watchProperties){
 			foreach(UIPropertyWatch uipw in list_watch_properties){
-				if(uipw.name.ToString()==property.ToString()){
+				if(uipw.name==property.ToString()){
 					uipw.value=obj.ToString();
 					break;
 				}
