@@ -291,7 +291,7 @@ public class MyCallback: IEvsarixCallback,
 	
 	private void Log(string color, MethodBase method, params object[] parameters)
 	{
-		Debug.Log((string) string.Format("color {0} method {1} params{2}", color, method.Name, parameters));
+		Debug.Log(string.Format("color {0} method {1} params{2}", color, method.Name, parameters));
 				  
 		var traces = parameters.Select (p => p == null ? "null" : string.Format("paramType:{0} value:{1}", p.GetType().Name, p is Hashtable ? (p as Hashtable).toJson() : p.ToString()));
 		
