@@ -46,7 +46,7 @@ public class PPAController : MonoBehaviour {
             Debug.Log(" DateTime.Now.ToString() check: " + DateTime.Now.ToString());
         }
 		firstTime = this.gameDataManager.GetFirstTimeLoginDate();
-        Debug.Log("FirstTimeLoginDate " + firstTime.ToString());
+        Debug.Log("FirstTimeLoginDate " + firstTime);
         
         int numSec24Hrs = 86400;
 
