@@ -227,7 +227,7 @@ public class InputController : MonoBehaviour {
 		}
 	}
 	
-	void onGameStateChanged(GameController.gameState arg1, GameController.gameState arg2){
+	void onGameStateChanged(GameController.gameState oldState, GameController.gameState newState){
 		activeInputControlRelated();
 	}
 	

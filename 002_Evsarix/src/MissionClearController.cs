@@ -51,9 +51,9 @@ public class MissionClearController : MonoBehaviour
         rewardGems.Add(reward.gemQuantity);
     }
 
-    void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        if (arg2 == GameController.gameState.missionReport)
+        if (newState == GameController.gameState.missionReport)
         {
             if (totalRewardGems > 0)
             {
@@ -61,7 +61,7 @@ public class MissionClearController : MonoBehaviour
                 MenuController.GetInstance().AddView(UIViewType.MissionClear);
             }
         }
-        else if (arg2 == GameController.gameState.opening)
+        else if (newState == GameController.gameState.opening)
         {
             reset();
         }

@@ -19,9 +19,9 @@ public class MissionRewardController : MonoBehaviour {
         GameController.OnGameStateChanged += HandleGameControllerOnGameStateChanged;
     }
 
-    void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        if (arg2 == GameController.gameState.opening)
+        if (newState == GameController.gameState.opening)
         {
             rewardGems.Clear();
             timeout = 0;
