@@ -1146,11 +1146,9 @@ public class PlayerController : MonoBehaviour
             
             if (bootsUpgrades[utilsBoots])
             {
-                int new_utilsBoots = utilsBoots;
-
                 for (int i = 1; i < boots.Count; i++)
                 {
-                    boots[i].enabled = (i == new_utilsBoots);
+                    boots[i].enabled = (i == utilsBoots);
                 }
             }
         }
@@ -1510,8 +1508,8 @@ public class PlayerController : MonoBehaviour
                 currentBoostTime = StorePowerup.GetBoostDistance();
             }
             
-            float endInvisTime = _boostDistanceStart + currentBoostTime;
-            if (distanceTravelled >= endInvisTime - playerSpeed*30)
+            float endBoostTime = _boostDistanceStart + currentBoostTime;
+            if (distanceTravelled >= endBoostTime - playerSpeed*30)
             {
 
                 gameController.countDownBoost();
@@ -1553,8 +1551,8 @@ public class PlayerController : MonoBehaviour
         if (_magnetActive)
         {
             int currentMagnetTime = StorePowerup.GetMagnetDuration();
-            float endInvisTime = _magnetDistanceStart + currentMagnetTime;
-            if (distanceTravelled >= endInvisTime - playerSpeed * 30)
+            float endMagnetTime = _magnetDistanceStart + currentMagnetTime;
+            if (distanceTravelled >= endMagnetTime - playerSpeed * 30)
             {
 
                 gameController.countDownMagnet();
