@@ -42,12 +42,12 @@ public class PostMortem : MonoBehaviour {
 
     #region public functions
     public void updateData() {
-        MissionsController.MissionList missionString = this.gameDataManager.getNextMission();
+        MissionsController.MissionList nextMissionType = this.gameDataManager.getNextMission();
         this._UILocalizeWithFont_multiplier = multiplier.GetComponent<UILocalizeWithFont>();
         this._UILocalizeWithFont_multiplier.key = "Multiplier:";
         _UILocalizeWithFont_multiplier.Localize();
         multiplier.text = multiplier.text.Substring(0,multiplier.text.LastIndexOf(':')+1) + " " + GameController.GetInstance().currentMultiplier.ToString("D2") + "x";
-        this.nextMission.init(missionString);
+        this.nextMission.init(nextMissionType);
 
         this.genFinishedMission();
     }
@@ -74,8 +74,8 @@ public class PostMortem : MonoBehaviour {
             missionButtons[i].transform.parent = this.scrollPageTran.transform;
             missionButtons[i].transform.localPosition = new Vector3(0, -(i * btnDistance), 0.0f);
             missionButtons[i].transform.localScale = Vector3.one;
-            UIDragCamera uiDragCam = missionButtons[i].GetComponent<UIDragCamera>();
-            uiDragCam.draggableCamera = this.uiDragCam;
+            UIDragCamera dragCamera = missionButtons[i].GetComponent<UIDragCamera>();
+            dragCamera.draggableCamera = this.uiDragCam;
             Mission mission = missionButtons[i].GetComponent<Mission>();
             mission.init(MissionsController.GetInstance().accomplishedThisRun[i]);
             Debug.Log("mission finish:" + MissionsController.GetInstance().accomplishedThisRun[i]);
