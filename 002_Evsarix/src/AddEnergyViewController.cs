@@ -21,9 +21,7 @@ public class AddEnergyViewController : MonoBehaviour {
 		PlayerData.OnEnergyChanged -= ResetCounter;
 	}
 
-	void ResetCounter (int c) {
-		int energy = c;
-		
+	void ResetCounter (int energy) {
 		for(int i = 1; i <=5; i++)
 		{
 			counter[i-1].gameObject.SetActive(i <= energy);

@@ -38,16 +38,14 @@ public class EnergyViewController : MonoBehaviour {
 		energyBtn.SetActive(_cachedEnergy >= 5);
     }
 	
-	private void ResetCounter(int c){
-		int curEnergy = c;
-
+	private void ResetCounter(int energy){
         for (int i = 1; i <= 5; i++) {
-            counters[i-1].gameObject.SetActive(i <= curEnergy);
+            counters[i-1].gameObject.SetActive(i <= energy);
         }
     }
 
 	private void updateTimer() {
-		float sec = (float) EnergyController.GetInstance().getChargeRemainingSeconds();
+		float sec = EnergyController.GetInstance().getChargeRemainingSeconds();
 		timer.text = ((int)(sec / 60)).ToString("D2") + ":" + ((int)sec % 60).ToString("D2");
     }
 } //class
