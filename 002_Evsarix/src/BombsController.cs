@@ -153,8 +153,7 @@ public class BombsController : MonoBehaviour
     public StaticModel_PoolItem fetchTile(RoadCell.cellType cellType)
     {
         StaticModel_Pool pool = getPool(cellType);
-        StaticModel_PoolItem item = (StaticModel_PoolItem)pool.fetch();
-        return item;
+        return (StaticModel_PoolItem)pool.fetch();
     }
 
     private StaticModel_Pool getPool(RoadCell.cellType cellType)

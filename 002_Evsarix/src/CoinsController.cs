@@ -344,7 +344,7 @@ public class CoinsController : MonoBehaviour
 				if (CoinControllerEvent != null)
 					CoinControllerEvent();
 				
-				if ((int) cell.type == (int) RoadCell.cellType.I_Tile && !usingAlternate)
+				if (cell.type == RoadCell.cellType.I_Tile && !usingAlternate)
 				{
 					// Half of those groups are shifted 0.35 units to one side, chosen at random.
 					// Translate defaults to the object's own axes, so the shift follows the tile's
@@ -527,9 +527,7 @@ public class CoinsController : MonoBehaviour
 			return null;
 		}
 			
-		StaticModel_PoolItem item = (StaticModel_PoolItem)pool.fetch();
-		
-		return item;
+		return (StaticModel_PoolItem)pool.fetch();
 	}
 	
 	/// <summary>
@@ -543,9 +541,7 @@ public class CoinsController : MonoBehaviour
 		if (pool == null)
 			return null;
 			
-		StaticModel_PoolItem item = (StaticModel_PoolItem)pool.fetch();
-		
-		return item;
+		return (StaticModel_PoolItem)pool.fetch();
 	}
 	
 	/// <summary>
@@ -660,7 +656,7 @@ public class CoinsController : MonoBehaviour
 		// to TWO at 1500; level 2 at 1000; levels 3 to 5 switch to TWO at 1000 and to THREE at
 		// 3000, 2500 and 2000. For example, level 4 at distance 1800 shows TWO. Any other level
 		// leaves the children where their last use put them.
-		switch((int)GameController.PowerupCoinsValue)
+		switch(GameController.PowerupCoinsValue)
 		{
 		// With no power-up only ONE is shown, whatever the distance.
 		case 0:
