@@ -24,14 +24,14 @@ public class ComponentRemover : MonoBehaviour {
 		componentCollection = GetComponents(typeof(Component));
 		//Loop through them all, last first: a component that another one requires was added before it
 		for (int i = componentCollection.Length - 1; i >= 0; i--){
-			Component foo = componentCollection[i];
-			if (foo is Transform) {
+			Component component = componentCollection[i];
+			if (component is Transform) {
 				//Transforms are kept
 				Debug.Log("dnt delete transform");
 			}
 			else {
 				// DestroyImmediate is needed because Destroy is not allowed in edit mode.
-				DestroyImmediate(foo);
+				DestroyImmediate(component);
 			}
 		}
 		//resets activate to false so you can change it in the inspector again
