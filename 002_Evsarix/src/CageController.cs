@@ -42,18 +42,18 @@ public class CageController : MonoBehaviour {
         PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
     }
 
-    void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        if (arg1 == GameController.gameState.startMenu && arg2 != GameController.gameState.opening)
+        if (oldState == GameController.gameState.startMenu && newState != GameController.gameState.opening)
         {
             this.audio.volume = audio_player.volume = 0;            
         }
 
-        if (arg2 == GameController.gameState.startMenu)
+        if (newState == GameController.gameState.startMenu)
         {
             this.audio.volume = audio_player.volume = _globalAudioVolume;
             playIdle();
-        }else if (arg2 == GameController.gameState.opening){
+        }else if (newState == GameController.gameState.opening){
             playActive();
         }
     }

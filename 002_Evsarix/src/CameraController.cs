@@ -103,9 +103,9 @@ public class CameraController : MonoBehaviour
 	private float dollyTimer;
 	public float dollyFOV;
 
-    private void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    private void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        switch(arg2)
+        switch(newState)
         {
             case GameController.gameState.playing: break;
             case GameController.gameState.resumeCountDown: break;
