@@ -289,9 +289,9 @@ public class EventSystemController : MonoBehaviour
 						{
 							EventBannerData ebData = new EventBannerData();
 							ebData.language = defaultLang;
-							ebData.imgsd = (String)((IDictionary)config)["imgsd"];
-							ebData.imghd = (String)((IDictionary)config)["imghd"];
-							ebData.linkurl = (String)((IDictionary)config)["linkurl"];
+							ebData.imgsd = (String)config["imgsd"];
+							ebData.imghd = (String)config["imghd"];
+							ebData.linkurl = (String)config["linkurl"];
 							eventData.eventConfigData.eventBannerDatas.Add(defaultLang, ebData);
 						}
 						else
@@ -434,7 +434,7 @@ public class EventSystemController : MonoBehaviour
 
     private String getURL(String method, params String[] parameters)
     {
-        String url = apiURLPrefix + "?" + method as String;
+        String url = apiURLPrefix + "?" + method;
         if (parameters != null && parameters.Length > 0)
         {
             for (int i = 0; i < parameters.Length; i++)
