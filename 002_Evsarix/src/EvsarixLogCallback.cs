@@ -42,7 +42,7 @@ public class EvsarixLogCallback
 
     public void OnProductPackagesQueryFail (VirtualStoreException e)
     {
-        Log ("yellow", MethodBase.GetCurrentMethod (), e as VirtualStoreException);
+        Log ("yellow", MethodBase.GetCurrentMethod (), e);
     }
 
     public void OnProductsQueryComplete (List<Evsarix.VirtualStore.Product> products)
@@ -52,7 +52,7 @@ public class EvsarixLogCallback
 
     public void OnProductsQueryFail (VirtualStoreException e)
     {
-        Log ("yellow", MethodBase.GetCurrentMethod (), e as VirtualStoreException);
+        Log ("yellow", MethodBase.GetCurrentMethod (), e);
     }
 
     #endregion
@@ -75,7 +75,7 @@ public class EvsarixLogCallback
 
     public void OnBannerAdFail (BannerAdEvent bannerAdEvent, EvsarixException e)
     {
-        Log ("brown", MethodBase.GetCurrentMethod (), bannerAdEvent, e as EvsarixException);
+        Log ("brown", MethodBase.GetCurrentMethod (), bannerAdEvent, e);
     }
     #endregion
 
