@@ -455,19 +455,19 @@ public class EvsarixUnityDemo : MonoBehaviour, MyCallback.IColorizedOutput
 			cls_Test.CallStatic("crashCallback");
 		}
 		GUILayout.Space(20);
-        if (GUILayout.Button("Push Message\nCallback", GUILayout.MinHeight(40)))
+        if (GUILayout.Button("Push Message\nCallback", GUILayout.MinHeight(buttonHeight)))
         {
 			AndroidJavaClass cls_Test = ReferenceManager.INSTANCE.GetAndroidJavaClass("evsarix.unity.androidbridge.Test");
 			cls_Test.CallStatic("onPushMessageReceive");
         }
 		GUILayout.Space(20);
- 		if (GUILayout.Button("Api Response", GUILayout.MinHeight(40)))
+ 		if (GUILayout.Button("Api Response", GUILayout.MinHeight(buttonHeight)))
         {
 			AndroidJavaClass cls_Test = ReferenceManager.INSTANCE.GetAndroidJavaClass("evsarix.unity.androidbridge.Test");
 			cls_Test.CallStatic("apiResponse");
         }
 		GUILayout.Space(20);
- 		if (GUILayout.Button("New Version", GUILayout.MinHeight(40)))
+ 		if (GUILayout.Button("New Version", GUILayout.MinHeight(buttonHeight)))
         {
 			AndroidJavaClass cls_Test = ReferenceManager.INSTANCE.GetAndroidJavaClass("evsarix.unity.androidbridge.Test");
 			cls_Test.CallStatic("onNewAppVersionAvailable");
