@@ -23,8 +23,7 @@ public class ChangeUIAtlas : MonoBehaviour {
     [ContextMenu("Change Atlas")]
     void changeAtlas()
     {
-        UISprite[] allSprite;
-        allSprite = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
+        UISprite[] allSprite = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
         int notUsing =0;
         int using2 = 0;
         Debug.Log("Total Sprite:" + allSprite.Length);
@@ -49,8 +48,7 @@ public class ChangeUIAtlas : MonoBehaviour {
     [ContextMenu("Change Font")]
     void changeFonts()
     {
-        UILabel[] allLabel;
-        allLabel = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
+        UILabel[] allLabel = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
         int notUsing = 0;
         int using2 = 0;
         Debug.Log("Total Font:" + allLabel.Length);
@@ -76,8 +74,7 @@ public class ChangeUIAtlas : MonoBehaviour {
     void checkAtlas()
     {
         atlasMaps = new Dictionary<string, int>();
-        UISprite[] allSprite;
-        allSprite = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
+        UISprite[] allSprite = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
         for (int i = 0; i < allSprite.Length; i++)
         {
             if (allSprite[i].atlas == null)
@@ -102,8 +99,7 @@ public class ChangeUIAtlas : MonoBehaviour {
     void checkFont()
     {
         fontMaps = new Dictionary<string, int>();
-        UILabel[] allLabel;
-        allLabel = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
+        UILabel[] allLabel = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
         for (int i = 0; i < allLabel.Length; i++)
         {
             if (allLabel[i].font == null)
