@@ -448,8 +448,7 @@ public class PowerupsController : MonoBehaviour
 			Debug.LogWarning("CANNOT FETCH POOL: " + cellType.ToString());
 			return null;
 		}
-		StaticModel_PoolItem item = (StaticModel_PoolItem)pool.fetch ();
-		return item;
+		return (StaticModel_PoolItem)pool.fetch ();
 	}
 
 
