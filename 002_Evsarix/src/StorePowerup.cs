@@ -115,8 +115,7 @@ public class StorePowerup : MonoBehaviour {
 				break;
 		}
 		
-		PowerupMapping map = null;
-		map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType , level);
+		PowerupMapping map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType , level);
 		
 		currentMap = map;
 		Debug.Log("StorePowerup<color=yellow> Current power up ugrade Cost: </color>" + (currentMap != null ? currentMap.cost : 0));
@@ -154,8 +153,7 @@ public class StorePowerup : MonoBehaviour {
                 break;
         }
 
-        PowerupMapping map = null;
-        map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType, level);
+        PowerupMapping map = PowerupMapping.Find(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().powerupMappings, powerupType, level);
 
         currentMap = map;
         setDescription();
