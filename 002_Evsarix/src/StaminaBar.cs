@@ -59,22 +59,22 @@ using UnityEngine;
 			PowerupsController.PowerupEvent -= powerupEvent;
 		}
 
-		void HandleGameControllerOnGameStateChanged (GameController.gameState arg1, GameController.gameState arg2)
+		void HandleGameControllerOnGameStateChanged (GameController.gameState oldState, GameController.gameState currentState)
 		{
-			if (arg2 == GameController.gameState.playing)
+			if (currentState == GameController.gameState.playing)
 			{
 				HandleGameControllerOnStaminaChanged(GameController.GetInstance()._CurrentStamina);
 			}
 		}
 
-		void HandleGameControllerOnStaminaChanged (float obj)
+		void HandleGameControllerOnStaminaChanged (float stamina)
 		{
-			if (obj / GlobalSettings.GetInstance().staminaPerGame < (alertStartPercentage / 100))
+			if (stamina / GlobalSettings.GetInstance().staminaPerGame < (alertStartPercentage / 100))
 			{
 				alertScale.gameObject.SetActive(true);
-				alertScale.duration = alertEndDuration + ((alertStartDuration - alertEndDuration)*obj/((alertStartPercentage/100)*GlobalSettings.GetInstance().staminaPerGame));
+				alertScale.duration = alertEndDuration + ((alertStartDuration - alertEndDuration)*stamina/((alertStartPercentage/100)*GlobalSettings.GetInstance().staminaPerGame));
 				//play sound
-				if (obj / GlobalSettings.GetInstance().staminaPerGame < (alertStartPercentage / 100)*0.33f)
+				if (stamina / GlobalSettings.GetInstance().staminaPerGame < (alertStartPercentage / 100)*0.33f)
 				{
 					if (!audio.isPlaying || audio.clip.name != alertSound2)
 					{
