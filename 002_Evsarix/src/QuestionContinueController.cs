@@ -34,17 +34,17 @@ public class QuestionContinueController : MonoBehaviour {
 		removeListener ();
 	}
 
-	void onCountDownUpdated(int i){
-		updateCountDownLabel (i);
+	void onCountDownUpdated(int timeLeft){
+		updateCountDownLabel (timeLeft);
 	}
 
-	void onCountDownCompleted(string s){
+	void onCountDownCompleted(string questionID){
 		//noAnsCompleted
 		gameController.toMissionReport();
 	}
 
-	void updateCountDownLabel(int i){
-		uiLabel_CountDown.text = i.ToString ();
+	void updateCountDownLabel(int timeLeft){
+		uiLabel_CountDown.text = timeLeft.ToString ();
 	}
 
 	public void updateQuestion(MultipleChoiceController.MultipleChoiceQA mcqa){
