@@ -65,14 +65,14 @@ public class StoreController : MonoBehaviour
 		buttonCharStore.gameObject.SetActive(val);
 	}
 
-    private void HandlePurchaseControllerOnPowerupUpgraded(PowerupsController.PowerupType obj)
+    private void HandlePurchaseControllerOnPowerupUpgraded(PowerupsController.PowerupType powerupType)
     {
         audioChing = AudioContainer.getAudioClip(chingAudioName_purchase);
         gameObject.audio.clip = audioChing;
         gameObject.audio.Play();
     }
 
-    private void HandlePurchaseControllerOnUtilUpgraded(StoreUtil.UtilityType obj)
+    private void HandlePurchaseControllerOnUtilUpgraded(StoreUtil.UtilityType utilityType)
     {
         audioChing = AudioContainer.getAudioClip(chingAudioName_consumable);
         gameObject.audio.clip = audioChing;

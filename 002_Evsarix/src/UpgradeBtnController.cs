@@ -57,9 +57,9 @@ public class UpgradeBtnController : MonoBehaviour {
     void removeListeners(){
         Debug.Log("remove listener purchase upgrade");
     }
-    void HandlePurchaseControllerOnCharUpgraded (UpgradeBtnController.UtilityType obj)
+    void HandlePurchaseControllerOnCharUpgraded (UpgradeBtnController.UtilityType upgradedType)
     {
-        if(obj == utilityType){
+        if(upgradedType == utilityType){
             initUpgradeBtn();
             updateEquipItem();
         }
