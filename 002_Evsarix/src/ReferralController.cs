@@ -102,14 +102,14 @@ public class ReferralController : MonoBehaviour {
 		return (s.Substring (0, 1) + (j  % 16).ToString ("X") + s.Substring (1, 4)).ToUpper();
 	}
 
-	private bool verifyReferralCode(string s ){
+	private bool verifyReferralCode(string code ){
 		string pCode = gameDataManager.GetReferralCode ();
 
-		if (s.Length != 6) {
+		if (code.Length != 6) {
 			return false;
 		}
 
-		if (pCode.ToLower () == s.ToLower ()) {
+		if (pCode.ToLower () == code.ToLower ()) {
 			//not verify code of user self
 			return false;
 		}
@@ -121,14 +121,14 @@ public class ReferralController : MonoBehaviour {
 			}
 
 			int r = 0;
-			if (!int.TryParse (s.Substring (i, 1), System.Globalization.NumberStyles.HexNumber, null, out r)) {
+			if (!int.TryParse (code.Substring (i, 1), System.Globalization.NumberStyles.HexNumber, null, out r)) {
 				return false;
 			}
 			sum += r;
 		}
 
 		int j = 0;
-		if (!int.TryParse (s.Substring (1, 1), System.Globalization.NumberStyles.HexNumber, null, out j)) {
+		if (!int.TryParse (code.Substring (1, 1), System.Globalization.NumberStyles.HexNumber, null, out j)) {
 			Debug.LogWarning ("j false");
 			return false;
 		}
@@ -243,7 +243,7 @@ public class ReferralController : MonoBehaviour {
 	}
 
 
-	private void submitReferralCode(string s){
+	private void submitReferralCode(string code){
 		inputLabel.text = string.Empty;
 
 		if (!IsThereConnection) {
@@ -251,12 +251,12 @@ public class ReferralController : MonoBehaviour {
 			return;
 		}
 
-		if (verifyReferralCode (s) && !PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty).ToUpper ().Contains (s.ToUpper ())) {
+		if (verifyReferralCode (code) && !PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty).ToUpper ().Contains (code.ToUpper ())) {
 		
 
 			string curSubmitCode = PlayerPrefs.HasKey ("REFERRAL_SubmittedCodes") ? PlayerPrefs.GetString ("REFERRAL_SubmittedCodes", string.Empty) + "_" : string.Empty;
 
-			PlayerPrefs.SetString ("REFERRAL_SubmittedCodes", curSubmitCode + s);
+			PlayerPrefs.SetString ("REFERRAL_SubmittedCodes", curSubmitCode + code);
 
 			if (OnVerificationSucceeded != null) {
 				OnVerificationSucceeded.Invoke ();
@@ -371,9 +371,9 @@ public class ReferralController : MonoBehaviour {
 		}
 	}
 
-	void receiveReward(ReferralReward r){
-		Debug.Log ("r " + r.ToString ());
-		switch (r) { 
+	void receiveReward(ReferralReward reward){
+		Debug.Log ("r " + reward.ToString ());
+		switch (reward) { 
 		case ReferralReward.Gem_1:
 			gameDataManager.UpdateGem (1);
 
